@@ -12,6 +12,7 @@ public class PanelController : MonoBehaviour
     /// Non-null while a panel is in or sliding; other panels check it before opening.
     /// </summary>
     public MenuPanel CurrentlyIn;
+    public MenuPanel[] Panels;
     #endregion
     #region utils
 
@@ -22,6 +23,8 @@ public class PanelController : MonoBehaviour
 	#region primery
 	void Awake () {
         instance = this;
+        for (int i = 0; i < Panels.Length; i++)
+            Panels[i].OnCreate();
     }
 	#endregion 
 	#region logic

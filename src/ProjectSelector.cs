@@ -146,6 +146,9 @@ public class ProjectSelector : MonoBehaviour {
 
     public static void SetUpProject()
     {
+        LoadProjectData();
+        MoveConfig(instance.ProjectId.ToString());
+        ChangePackageApplovin();
     }
    
     /// <summary>
@@ -420,6 +423,7 @@ public class ProjectSelector : MonoBehaviour {
 
     public static void CreateDescription()
     {
+        Debug.Log(BubbleDescriptions.GetDiscription(instance.ProductName));
     }
 
 

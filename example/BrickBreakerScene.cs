@@ -1,0 +1,43 @@
+using BrickBreaker;
+using UnityEngine;
+
+/// <summary>The BrickBreaker scene: edges, walls, a paddle, the brick prefab and the ball, with blank art.</summary>
+public static class BrickBreakerScene
+{
+    const int BallLayer = 8;
+
+    public static void Build()
+    {
+        Art.Make("LeftEdge", null).transform.position = new Vector3(-5.5f, 0, 0);
+        Art.Make("RightEdge", null).transform.position = new Vector3(5.5f, 0, 0);
+        Art.Make("TopEdge", null).transform.position = new Vector3(0, 7f, 0);
+        Wall("LeftWall", new Vector3(-5.75f, 0, 0), new Vector2(0.5f, 20f));
+        Wall("RightWall", new Vector3(5.75f, 0, 0), new Vector2(0.5f, 20f));
+        Wall("TopWall", new Vector3(0, 7.25f, 0), new Vector2(12f, 0.5f));
+        Wall("Paddle", new Vector3(0, -6f, 0), new Vector2(2f, 0.3f)).tag = "Paddle";
+
+        GameObject brick = Art.Make("Brick", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Brick));
+        brick.GetComponent<SpriteRenderer>().sprite = Art.Blank();
+        brick.tag = "Brick";
+        brick.SetActive(false);
+        BricksHandler handler = Art.Make("BricksHandler", null).AddComponent<BricksHandler>();
+        handler.BrickPrefab = brick;
+
+        GameObject ball = Art.Make("Ball", null, typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(CircleCollider2D));
+        ball.layer = BallLayer;
+        ball.GetComponent<SpriteRenderer>().sprite = Art.Blank();
+        ball.transform.position = new Vector3(0.3f, -5f, 0);
+        ball.transform.up = new Vector3(0.25f, 1f, 0);
+        Ball script = ball.AddComponent<Ball>();
+        script.Speed = 6f;
+        script.mask = ~(1 << BallLayer);
+    }
+
+    static GameObject Wall(string name, Vector3 position, Vector2 size)
+    {
+        GameObject wall = Art.Make(name, null, typeof(BoxCollider2D));
+        wall.transform.position = position;
+        wall.GetComponent<BoxCollider2D>().size = size;
+        return wall;
+    }
+}

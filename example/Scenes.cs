@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>One builder per scene the scripts load or the start opens.</summary>
+public static class Scenes
+{
+    public static void RegisterAll()
+    {
+        Engine.RegisterScene("BrickBreaker", BrickBreakerScene.Build);
+        Engine.RegisterScene("GameBbl", BubbleScene.Build);
+        Engine.RegisterScene("GameBblBot", BubbleScene.BuildBot);
+    }
+}

@@ -1,0 +1,2 @@
+// GameHandler imports this namespace and uses nothing from it.
+namespace Assets.Scripts.Utils { }

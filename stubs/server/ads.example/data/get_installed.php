@@ -1,0 +1,1 @@
+[["7", "2026-12-01", "com.example.installed"]]
