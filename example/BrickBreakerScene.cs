@@ -14,7 +14,7 @@ public static class BrickBreakerScene
         Wall("LeftWall", new Vector3(-5.75f, 0, 0), new Vector2(0.5f, 20f));
         Wall("RightWall", new Vector3(5.75f, 0, 0), new Vector2(0.5f, 20f));
         Wall("TopWall", new Vector3(0, 7.25f, 0), new Vector2(12f, 0.5f));
-        Wall("Paddle", new Vector3(0, -6f, 0), new Vector2(2f, 0.3f)).tag = "Paddle";
+        Wall("Paddle", new Vector3(0, -6f, 0), new Vector2(3f, 0.3f)).tag = "Paddle";
 
         GameObject brick = Art.Make("Brick", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Brick));
         brick.GetComponent<SpriteRenderer>().sprite = Art.Blank();
@@ -27,7 +27,7 @@ public static class BrickBreakerScene
         ball.layer = BallLayer;
         ball.GetComponent<SpriteRenderer>().sprite = Art.Blank();
         ball.transform.position = new Vector3(0.3f, -5f, 0);
-        ball.transform.up = new Vector3(0.25f, 1f, 0);
+        ball.transform.up = new Vector3(0.1f, 1f, 0);
         Ball script = ball.AddComponent<Ball>();
         script.Speed = 6f;
         script.mask = ~(1 << BallLayer);

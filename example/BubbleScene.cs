@@ -5,7 +5,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The BubbleShooter game scene "GameBbl" with blank art: side walls (layers 9, 10), a floor (11),
 /// the grid with its top bar (13) and edges, the ball prefab (12), the shooter, the handlers, the
-/// GUI with two boosts, and the panels. Balls are 0.25 units in radius; the shooter is at (0, -4).
+/// GUI with two boosts, and the panels, on a 7.2 x 12.8 screen centred at 0. Balls are 0.25 units
+/// in radius; the shooter is at (0, -5).
 /// </summary>
 public static class BubbleScene
 {
@@ -24,14 +25,14 @@ public static class BubbleScene
     {
         Collider("LeftWall", null, 9, new Vector3(-3f, 0, 0), new Vector2(1f, 20f));
         Collider("RightWall", null, 10, new Vector3(3f, 0, 0), new Vector2(1f, 20f));
-        Collider("Floor", null, 11, new Vector3(0, -5f, 0), new Vector2(6f, 1f));
+        Collider("Floor", null, 11, new Vector3(0, -6f, 0), new Vector2(6f, 1f));
 
         GameObject grid = Art.Make("Grid", null, typeof(GridMovement), typeof(GameGrid));
         GridMovement movement = grid.GetComponent<GridMovement>();
         movement.TopEdge = Art.Make("TopEdge", null).transform;
-        movement.TopEdge.position = new Vector3(0, 4.5f, 0);
+        movement.TopEdge.position = new Vector3(0, 5.5f, 0);
         movement.LowestEdge = Art.Make("LowestEdge", null).transform;
-        movement.LowestEdge.position = new Vector3(0, -6.5f, 0);
+        movement.LowestEdge.position = new Vector3(0, -7f, 0);
         GameGrid gameGrid = grid.GetComponent<GameGrid>();
         gameGrid.BallRadius = Radius;
         gameGrid.BallsParent = grid.transform;
@@ -45,7 +46,7 @@ public static class BubbleScene
 
         PlayerHandler player = Art.Make("Player", null).AddComponent<PlayerHandler>();
         player.ShootingBallPos = Art.Make("ShootingBallPos", player.transform).transform;
-        player.ShootingBallPos.position = new Vector3(0, -4f, 0);
+        player.ShootingBallPos.position = new Vector3(0, -5f, 0);
         player.BallTrail = Template("BallTrail", 30);
         player.DotPrefab = Template("Dot", 10);
 

@@ -7,6 +7,7 @@ public static class Scenes
     {
         Engine.RegisterScene("BrickBreaker", BrickBreakerScene.Build);
         Engine.RegisterScene("GameBbl", BubbleScene.Build);
+        Engine.RegisterScene("Map", MapScene.Build);
         Engine.RegisterScene("GameBblBot", BubbleScene.BuildBot);
     }
 }

@@ -53,7 +53,7 @@ namespace BubbleShooter
             PlayerHandler.instance.IsBoostActive = true;
             PlayerHandler.instance.ShootingBall.boostType = boostType;
             PlayerHandler.instance.ShootingBall.GetComponent<SpriteRenderer>().sprite = Fill.sprite;
-            Audio.instance.playSound("Boost");
+            Audio.instance.playSound("Click");
         }
 
         public void OnReady()

@@ -1,0 +1,89 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The "Map" scene with blank art, in world units on a 7.2 x 12.8 screen centred at 0: three map
+/// pieces (7.2 x 10) scrolled under MapsParent, whose root sits at the screen's bottom edge, level
+/// buttons at Pos1..Pos11, the gift, the coming-soon sign, the corner rects, the shop, the
+/// cross-promotion ad and the new-version button.
+/// </summary>
+public static class MapScene
+{
+    public static void Build()
+    {
+        Transform map = UI("Map", null, 0, -6.4f).transform;
+        MapPositioner positioner = Art.Make("MapPositioner", null).AddComponent<MapPositioner>();
+        positioner.MapsParent = UI("MapsParent", map, 0, 0).GetComponent<RectTransform>();
+        positioner.LowestPosition = UI("LowestPosition", map, 0, 0).GetComponent<RectTransform>();
+        positioner.MapsRects = new RectTransform[3];
+        for (int i = 0; i < 3; i++)
+        {
+            RectTransform piece = UI("MapPiece" + (i + 1), positioner.MapsParent, 0, 0, typeof(Image)).GetComponent<RectTransform>();
+            piece.sizeDelta = new Vector2(7.2f, 10f);
+            UI("Background", piece, 0, 0, typeof(Image));
+            UI("Path", piece, 0, 0, typeof(Image), typeof(PathColorSet)).GetComponent<PathColorSet>().Main = true;
+            UI("PathShade", piece, 0, 0.1f, typeof(Image), typeof(PathColorSet));
+            positioner.MapsRects[i] = piece;
+        }
+        Transform positions = Art.Make("ButtonPositions", null).transform;
+        for (int i = 1; i <= 11; i++)
+            UI("Pos" + i, positions, (i % 5 - 2) * 1f, -4.5f + (i - 1) * 0.9f);
+
+        GameObject button = UI("LevelButton", null, 0, 0, typeof(Image), typeof(LevelButton));
+        LevelButton level = button.GetComponent<LevelButton>();
+        level.LevelText = UI("Number", button.transform, 0, 0, typeof(Text)).GetComponent<Text>();
+        level.LockImage = UI("Lock", button.transform, 0, 0, typeof(Image));
+        level.Stars = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+            level.Stars[i] = UI("Star" + (i + 1), button.transform, (i - 1) * 0.2f, 0.3f, typeof(Image));
+        button.SetActive(false);
+        positioner.LevelButtonPrefab = button;
+
+        positioner.PathColorRefarance = Art.Blank();
+        positioner.PathColorRefarance.texture.SetPixel(50, 50, new Color(0.9f, 0.5f, 0.2f));
+        positioner.TopRightPos = Rect("TopRightPos", null, 3.6f, 6.4f);
+        positioner.BottomLeftPos = Rect("BottomLeftPos", null, -3.6f, -6.4f);
+        positioner.MuteRect = Rect("MuteButton", null, 0, 0);
+        positioner.CurrencyRect = Rect("Currency", null, 0, 0);
+        positioner.WheelRect = Rect("Wheel", null, 0, 5f);
+        positioner.WheelRect.sizeDelta = new Vector2(1f, 1f);
+
+        positioner.Gift = UI("Gift", positioner.MapsParent, 0, 0, typeof(Image), typeof(MapGift)).GetComponent<MapGift>();
+        positioner.Gift.Offset = new Vector3(1f, 0.5f, 0);
+        UI("Finger", positioner.Gift.transform, -1f, 0, typeof(Image), typeof(FingerScript)).GetComponent<FingerScript>().Range = 0.2f;
+        MapDrag drag = Art.Make("MapDrag", null).AddComponent<MapDrag>();
+        drag.ComingSoon = Rect("ComingSoon", positioner.MapsParent, 0, 0);
+
+        PanelController panels = UI("Panels", null, 0, 0).AddComponent<PanelController>();
+        IAPPanel shop = UI("Shop", panels.transform, -5f, 0, typeof(IAPPanel)).GetComponent<IAPPanel>();
+        shop.MenuType = MenuPanel.PanelType.IAPShop;
+        panels.Panels = new MenuPanel[] { shop };
+        panels.GameCurrencyPanel = UI("GameCurrency", null, 0, 5.5f, typeof(GameCurrency)).GetComponent<GameCurrency>();
+        panels.GameCurrencyPanel.AmountText = UI("AmountText", panels.GameCurrencyPanel.transform, 0, 0, typeof(Text)).GetComponent<Text>();
+        panels.GameCurrencyPanel.gameObject.SetActive(false);
+        Art.Make("Common", null, typeof(Common)).GetComponent<Common>().CurrencyText = UI("CurrencyText", positioner.CurrencyRect, -0.5f, -0.3f, typeof(Text)).GetComponent<Text>();
+
+        CrossPromotionAd ad = UI("CrossPromotionAd", null, 0, 0, typeof(CrossPromotionAd)).GetComponent<CrossPromotionAd>();
+        ad.img = UI("CPIcon", ad.transform, 0, 0, typeof(Image)).GetComponent<Image>();
+        UI("NewVersionButton", null, 0, -5.5f, typeof(Image), typeof(NewVersionButton));
+    }
+
+    /// <summary>A UI object at that local position, with a blank sprite when it has an Image.</summary>
+    static GameObject UI(string name, Transform parent, float x, float y, params Type[] components)
+    {
+        GameObject go = Art.Make(name, parent, typeof(RectTransform));
+        for (int i = 0; i < components.Length; i++)
+            go.AddComponent(components[i]);
+        go.transform.localPosition = new Vector3(x, y, 0);
+        Image image = go.GetComponent<Image>();
+        if (image != null)
+            image.sprite = Art.Blank();
+        return go;
+    }
+
+    static RectTransform Rect(string name, Transform parent, float x, float y)
+    {
+        return UI(name, parent, x, y).GetComponent<RectTransform>();
+    }
+}
