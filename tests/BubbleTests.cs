@@ -1,6 +1,7 @@
 using BubbleShooter;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class BubbleTests
@@ -42,11 +43,11 @@ public class BubbleTests
     }
 
     /// <summary>Taps at that point with a shooting ball of that type and waits out the turn.</summary>
-    static void Shoot(Ball.BallType type, Vector3 at)
+    static void Shoot(Ball.BallType type, Vector3 at, float wait = 2f)
     {
-        PlayerHandler.instance.ShootingBall.type = type;
+        PlayerHandler.instance.ShootingBall.SetType(type, Ball.BallSubType.None);
         Engine.Tap(at.x, at.y);
-        Engine.Wait(2f);
+        Engine.Wait(wait);
     }
 
     static void ShootAt(Ball.BallType type, int column, int rowFromTop)
@@ -137,12 +138,12 @@ public class BubbleTests
         Play(Level("100", "5", "RR...B....", "Y........", "G........."));
         Ball yellow = Cell(0, 1).ContainedBall;
         float y = yellow.transform.position.y;
-        ShootAt(Ball.BallType.Red, 2, 0);
+        Shoot(Ball.BallType.Red, Cell(2, 0).GetWorldPosition(), 1.2f);
         Assert.Equal(".....B....", Row(0));
         Assert.Null(Cell(0, 1).ContainedBall);
         Assert.Null(Cell(0, 2).ContainedBall);
         Assert.Equal(60, Score());
-        Assert.True(yellow == null || yellow.transform.position.y < y - 1f);
+        Assert.True(yellow.transform.position.y < y - 1f);
         Engine.Wait(1f);
         Assert.True(yellow == null);
     }
@@ -190,6 +191,7 @@ public class BubbleTests
         Engine.Wait(1f);
         Assert.Equal(0, PlayerPrefs.GetInt("cur"));
         Assert.Equal(BoostGui.BoostType.Bomb, PlayerHandler.instance.ShootingBall.boostType);
+        Assert.Equal(0f, bomb.Fill.fillAmount);
         ShootAt(Ball.BallType.Red, 5, 0);
         // Two steps reach columns 3 to 7 of the top row and the row below's 3 to 6; the bomb scores nothing.
         Assert.Equal("YYY.....YY", Row(0));
@@ -197,23 +199,22 @@ public class BubbleTests
         Assert.Equal(15 + 20 + 25 + 30, Score());
         Assert.False(PlayerHandler.instance.IsBoostActive);
         Assert.Equal(BoostGui.BoostType.None, PlayerHandler.instance.ShootingBall.boostType);
-        Assert.Equal(0f, bomb.Fill.fillAmount);
     }
 
     [Fact]
     public void TheSuperBallPopsItsStraightLineAndIsNotPlaced()
     {
         Play(Level("100", "5", "YYYYYYYYYY", "YYYYYYYYY"));
-        BoostGui super = GameObject.Find("SuperBallBoost").GetComponent<BoostGui>();
-        super.OnReady();
-        super.BoostOnClick();
+        BoostGui superBall = GameObject.Find("SuperBallBoost").GetComponent<BoostGui>();
+        superBall.OnReady();
+        superBall.BoostOnClick();
         Ball shot = PlayerHandler.instance.ShootingBall;
         // From the shooter at (0, -5) to the centre of column 5 the line crosses column 4 below.
         ShootAt(Ball.BallType.Red, 5, 0);
         Assert.Equal("YYYYY.YYYY", Row(0));
         Assert.Equal("YYYY.YYYY", Row(1));
         Assert.Equal(15 + 20, Score());
-        Assert.Equal(".........", Row(2).Substring(0, 9));
+        Assert.Equal("..........", Row(2));
         Assert.True(shot == null);
     }
 
@@ -280,11 +281,11 @@ public class BubbleTests
     {
         string level = Level("90", "5", "RR........");
         Play(level, 3);
-        PlayerPrefs.SetInt("mlc", 5);
+        PlayerPrefs.SetInt("mlc", 2);
         PlayerPrefs.SetString("ass", "1");
         ShootAt(Ball.BallType.Red, 2, 0);
         Assert.True(GameEvents.instance.IsGameOver);
-        Assert.Equal(5, PlayerPrefs.GetInt("mlc"));
+        Assert.Equal(3, PlayerPrefs.GetInt("mlc"));
         Assert.Equal("102", PlayerPrefs.GetString("ass"));
         Assert.Same(PanelController.instance.GameOver, PanelController.instance.CurrentlyIn);
 
@@ -293,7 +294,7 @@ public class BubbleTests
         Engine.Wait(3f);
         ShootAt(Ball.BallType.Red, 2, 0);
         Assert.Equal("102", PlayerPrefs.GetString("ass"));
-        Assert.Equal(5, PlayerPrefs.GetInt("mlc"));
+        Assert.Equal(3, PlayerPrefs.GetInt("mlc"));
         Assert.StartsWith("Level complete\n1 stars", GameEvents.instance.ResultText.text);
     }
 

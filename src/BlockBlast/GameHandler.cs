@@ -380,7 +380,6 @@ namespace BlockBlast {
             po.gameObject.SetActive(true);
             po.transform.SetParent(Board.instance.BoardParent, false);
             po.CurrentTile = null;
-            po.OnUnselect();
             PlayObject.PlayObjectColor color = PlayObject.PlayObjectColor.Non;
             if(!disableObjectiveCreation && type == PlayObject.PlayObjectType.Normal && LevelObjectives.instance.NeedsKey(MissionKeys.Count)) {
                 type = PlayObject.PlayObjectType.MissionKey;

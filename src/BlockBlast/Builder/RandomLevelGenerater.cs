@@ -120,6 +120,8 @@ namespace BlockBlast.Builder
             destBox = UnityEngine.Random.Range(0, 3) == 0?DestroyBox[UnityEngine.Random.Range(0,DestroyBox.Length)]:destBox;
             IntInt destIce = new IntInt(UnityEngine.Random.Range(0,3)==0?1:0,0);
             
+            LevelBuilderObjectives.instance.BringDownTypesInput.text = bringDown.x.ToString();
+            LevelBuilderObjectives.instance.BringDownTypesCount.text = bringDown.y.ToString();
             LevelBuilderObjectives.instance.CollectColorTypesInput.text = collectCol.x.ToString();
             LevelBuilderObjectives.instance.CollectColorTypesCount.text = collectCol.y.ToString();
             LevelBuilderObjectives.instance.DestroyIceToggle.isOn = (destIce.x > 0);
