@@ -23,14 +23,16 @@ public static class BubbleScene
 
     public static void Build()
     {
-        Collider("LeftWall", null, 9, new Vector3(-3f, 0, 0), new Vector2(1f, 20f));
-        Collider("RightWall", null, 10, new Vector3(3f, 0, 0), new Vector2(1f, 20f));
+        Collider("LeftWall", null, 9, new Vector3(-3f, 0, 0), new Vector2(1f, 40f));
+        Collider("RightWall", null, 10, new Vector3(3f, 0, 0), new Vector2(1f, 40f));
         Collider("Floor", null, 11, new Vector3(0, -6f, 0), new Vector2(6f, 1f));
 
         GameObject grid = Art.Make("Grid", null, typeof(GridMovement), typeof(GameGrid));
         GridMovement movement = grid.GetComponent<GridMovement>();
         movement.TopEdge = Art.Make("TopEdge", null).transform;
         movement.TopEdge.position = new Vector3(0, 5.5f, 0);
+        // The intro scroll starts 3 radii below LowestEdge; from this far down it outlasts the start
+        // pop's 0.6 s slide-in that begins at 1 s, so the pop is fully in when the scroll hides it.
         movement.LowestEdge = Art.Make("LowestEdge", null).transform;
         movement.LowestEdge.position = new Vector3(0, -7f, 0);
         GameGrid gameGrid = grid.GetComponent<GameGrid>();

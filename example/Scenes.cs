@@ -9,5 +9,7 @@ public static class Scenes
         Engine.RegisterScene("GameBbl", BubbleScene.Build);
         Engine.RegisterScene("Map", MapScene.Build);
         Engine.RegisterScene("GameBblBot", BubbleScene.BuildBot);
+        Engine.RegisterScene("GameBlockBlast", BlockBlastScene.Build);
+        Engine.RegisterScene("LevelBuilder", LevelBuilderScene.Build);
     }
 }

@@ -32,8 +32,7 @@ public static class AdsManager
 
     public static void CheckShowGameOverAd()
     {
-        if (!Ads.IsPaidUser())
-            ShowInterstetial();
+        ShowInterstetial();
     }
 
     /// <summary>

@@ -49,7 +49,9 @@ public class BootTests
     [Fact]
     public void TheMapLoadsAfterOneSecond()
     {
-        BootWith(File.ReadAllText(Path.Combine(Harness.Repo, "Assets", "ProjectsData", "1.txt")));
+        Harness.Reset();
+        PlayerPrefs.SetInt("mlc", 3);
+        Engine.Build(() => Boot.Build());
         Engine.Wait(0.9f);
         Assert.Equal("", SceneManager.GetActiveScene().name);
         Assert.True(GameObject.Find("ProjectSelector"));

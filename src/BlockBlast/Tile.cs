@@ -319,7 +319,7 @@ namespace BlockBlast {
             // ObjectsInTile.
             for(int i = ObjectsInTile.Count - 1; i >= 0; i--) {
                 // create boost or change her color
-                if(creationType != PlayObject.PlayObjectType.Normal && ObjectsInTile[i].MainType == PlayObject.PlayObjectType.Normal || ObjectsInTile[i].MainType == PlayObject.PlayObjectType.Normal &&  changeToColor != PlayObject.PlayObjectColor.None) {
+                if(creationType != PlayObject.PlayObjectType.Normal && ObjectsInTile[i].MainType == PlayObject.PlayObjectType.Normal || ObjectsInTile[i].MainType == PlayObject.PlayObjectType.Normal &&  changeToColor != PlayObject.PlayObjectColor.Non) {
                     ObjectsInTile[i].ChangeType(creationType, counter, delay, changeToColor);
                 } else { // send it to list, hit her later
                     ObjectsInTile[i].ReciveHit(counter, delay, affectedTiles, ignoreEffect);

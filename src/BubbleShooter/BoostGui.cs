@@ -32,12 +32,12 @@ namespace BubbleShooter
         }
 
         /// <summary>
-        /// Refused while a shot flies or another boost is armed. The buy offer opens only when no
-        /// other panel is in.
+        /// Refused after the game, while a shot flies or while another boost is armed. The buy
+        /// offer opens only when no other panel is in.
         /// </summary>
         public void BoostOnClick()
         {
-            if (InputHandler.instance.BallShooted || PlayerHandler.instance.IsBoostActive)
+            if (GameEvents.instance.IsGameOver || InputHandler.instance.BallShooted || PlayerHandler.instance.IsBoostActive)
             {
                 return;
             }

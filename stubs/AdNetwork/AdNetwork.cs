@@ -1,5 +1,5 @@
 // Stand-in for the ad network SDK the shell shows its interstitials and reward videos through:
-// it prints each ad, reports every reward video as watched, and treats the player as a free user.
+// it prints each ad, and reports every reward video as watched.
 using System;
 
 namespace AdNetwork
@@ -9,12 +9,6 @@ namespace AdNetwork
 		public static void Init(string appId, string appSignature)
 		{
 			Console.WriteLine("Ads: init " + appId);
-		}
-
-		// The stand-in never bills anyone, so no player has paid to remove ads.
-		public static bool IsPaidUser()
-		{
-			return false;
 		}
 
 		public static void ShowInterstitial(string location)
