@@ -82,7 +82,7 @@ public static class BlockBlastScene
         }
         handler.BeforeBoosts = UI("BeforeBoostsMessage", ui, -7.2f, 0).AddComponent<BeforeBoostsMessage>();
         Art.Make("MenuButton", ui, typeof(RectTransform), typeof(PauseGamePanel));
-        Art.Make("BoardView", null).AddComponent<BoardView>();
+        Art.Make("BoardView", null).AddComponent<BoardView>().Cell = Cell;
 
         PanelController panels = UI("Panels", ui, 0, 0).AddComponent<PanelController>();
         BubbleShooter.NoMovesPanel noMoves = Panel<BubbleShooter.NoMovesPanel>("NoMoreMoves", MenuPanel.PanelType.NoMoreMoves, panels, true);
@@ -100,6 +100,19 @@ public static class BlockBlastScene
         panels.GameCurrencyPanel = UI("GameCurrency", ui, 2.5f, 6f, typeof(GameCurrency)).GetComponent<GameCurrency>();
         panels.GameCurrencyPanel.AmountText = Label("AmountText", panels.GameCurrencyPanel.transform, 0, 0);
         panels.GameCurrencyPanel.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// A piece is its colour's letter (b r y p g k), a boost - | * @ % (rockets, bomb, colour bomb,
+    /// bottle), # a box, I an ice block, ~ ice, L a lock, C a cloud, K a key; a cell shows all it holds.
+    /// </summary>
+    static string Cell(int x, int y)
+    {
+        string cell = "";
+        Tile tile = Board.GetTile(x, y, false);
+        foreach (PlayObject po in tile.ObjectsInTile)
+            cell += po.MainType == PlayObject.PlayObjectType.Normal ? ".brypgk"[(int)po.SubType] : "..-|*@%#IJ~LCK"[(int)po.MainType];
+        return tile.IsExist() ? cell : "";
     }
 
     static Sprite Blank(string name)
@@ -156,28 +169,20 @@ public static class BlockBlastScene
 }
 
 /// <summary>
-/// The screen's stand-in for the board: `show BoardView` prints the rows, top first. Pieces show
-/// their colour's letter (b r y p g k), boosts - | * @ % (rockets, bomb, colour bomb, bottle), # a
-/// box, I an ice block, ~ ice, L a lock, C a cloud, K a key.
+/// The screen's stand-in for a 9 x 9 board: `show BoardView` prints its rows, top first, each cell
+/// as Cell gives it.
 /// </summary>
 public class BoardView : MonoBehaviour
 {
     public string Rows;
-    const string Colors = ".brypgk", Types = "..-|*@%#IJ~LCK";
+    internal System.Func<int, int, string> Cell;
 
     void Update()
     {
-        if (Board.instance == null || Board.instance.BoardTiles == null) return;
         StringBuilder rows = new StringBuilder("\n");
         for (int y = 8; y >= 0; y--)
         {
-            for (int x = 0; x < 9; x++)
-            {
-                string cell = "";
-                foreach (PlayObject po in Board.GetTile(x, y, false).ObjectsInTile)
-                    cell += po.MainType == PlayObject.PlayObjectType.Normal ? Colors[(int)po.SubType] : Types[(int)po.MainType];
-                rows.Append(Board.GetTile(x, y, false).IsExist() ? cell.PadRight(3) : "   ");
-            }
+            for (int x = 0; x < 9; x++) rows.Append(Cell(x, y).PadRight(3));
             rows.Append('\n');
         }
         Rows = rows.ToString();

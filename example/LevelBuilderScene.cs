@@ -6,7 +6,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The BlockBlast level builder "LevelBuilder" (opened directly) with blank art: 81 cells named
 /// Cell_X_Y (the four corners at 0, no tile; the rest pieces), the colours and moves fields, the
-/// goal fields and the ice toggle, and the RandomLevelGenerater ("click RandomLevelGenerater Random").
+/// goal fields and the ice toggle, the RandomLevelGenerater ("click RandomLevelGenerater Random") and
+/// a BoardView of the cells' types.
 /// </summary>
 public static class LevelBuilderScene
 {
@@ -49,6 +50,7 @@ public static class LevelBuilderScene
         objectives.DestroyBoxInput = Field<InputField>("DestroyBoxInput", objectives.transform);
         objectives.DestroyIceToggle = Field<Toggle>("DestroyIceToggle", objectives.transform);
         Art.Make("RandomLevelGenerater", null).AddComponent<RandomLevelGenerater>();
+        Art.Make("BoardView", null).AddComponent<BoardView>().Cell = delegate (int x, int y) { return handler.AllCells[y * 9 + x].MainType.ToString(); };
     }
 
     static T Field<T>(string name, Transform parent) where T : Component

@@ -109,6 +109,7 @@ namespace BubbleShooter
                     {
                         continue;
                     }
+                    // Placed as a landed shot is: in the cell, its collider on, its node active.
                     GameHandler.instance.PositionBallAfterShot(NewBall((Ball.BallType)type, char.IsLower(rows[row][c]) ? Ball.BallSubType.Cream : Ball.BallSubType.None), cell);
                 }
             }
