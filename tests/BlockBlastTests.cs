@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using BlockBlast;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -27,7 +26,7 @@ public class BlockBlastTests
     }
 
     static Tile T(int x, int y) { return Board.GetTile(x, y, false); }
-    static PlayObject Main(int x, int y) { return T(x, y).GetMainObject(); }
+    static PlayObject Piece(int x, int y) { return T(x, y).GetMainObject(); }
 
     /// <summary>Colours the ordinary pieces: rows top first, b r y p g, any other letter keeps the piece.</summary>
     static void Paint(params string[] rows)
@@ -36,7 +35,7 @@ public class BlockBlastTests
             for (int x = 0; x < rows[r].Length; x++)
             {
                 int c = "?brypg".IndexOf(rows[r][x]);
-                if (c > 0 && Main(x, 8 - r) != null && Main(x, 8 - r).MainType == Type.Normal) Main(x, 8 - r).Init(Type.Normal, (PlayObject.PlayObjectColor)c);
+                if (c > 0 && Piece(x, 8 - r) != null && Piece(x, 8 - r).MainType == Type.Normal) Piece(x, 8 - r).Init(Type.Normal, (PlayObject.PlayObjectColor)c);
             }
     }
 
@@ -68,7 +67,7 @@ public class BlockBlastTests
         Engine.Wait(3.5f);
         Assert.Equal(1, GameHandler.CurrentLevel);
         Assert.False(T(0, 8).IsExist());
-        Assert.Equal(Type.UnmatchableDestroyFall, Main(1, 4).MainType);
+        Assert.Equal(Type.UnmatchableDestroyFall, Piece(1, 4).MainType);
         Assert.Equal(Type.FallBlock, T(2, 5).ObjectsInTile[1].MainType);
         Assert.Equal(new[] { 2, 0, 8, 4 }, LevelObjectives.instance.Left);
         Assert.Equal(35f, UIStartObjectivesPanel.instance.objectiveParent.localPosition.x, 3);
@@ -95,15 +94,15 @@ public class BlockBlastTests
         Play(Level("moves 20\ncolors 4"));
         Checker();
         Paint("", "", "", "", "", "", "", "y", "y");
-        PlayObject above = Main(0, 2);
+        PlayObject above = Piece(0, 2);
         Tap(0, 0);
-        Assert.Same(above, Main(0, 0));
+        Assert.Same(above, Piece(0, 0));
         Assert.Equal(20, GameHandler.instance.Score);
         Assert.Equal(19, GameHandler.instance.Moves);
         AssertFull();
         Checker();
         Tap(4, 4);
-        Assert.Equal("cantSelect", Main(4, 4).Mator.State);
+        Assert.Equal("cantSelect", Piece(4, 4).Mator.State);
         Assert.Equal(20, GameHandler.instance.Score);
         Assert.Equal(19, GameHandler.instance.Moves);
     }
@@ -115,11 +114,11 @@ public class BlockBlastTests
         Checker();
         Paint("", "", "", "", "", "", "", count > 9 ? "yy" : "", "yyyyyyyyy".Substring(0, Mathf.Min(count, 9)));
         Engine.Press(0.8f * x - 3.2f, -3.2f);
-        Assert.True(Main(x, 0).SpecialImageA.gameObject.activeSelf || count < 7);
+        Assert.True(Piece(x, 0).SpecialImageA.gameObject.activeSelf || count < 7);
         Engine.Release(0.8f * x - 3.2f, -3.2f);
         Engine.Wait(1.5f);
         Assert.Equal(10 * (count - 1), GameHandler.instance.Score);
-        return Main(x, 0);
+        return Piece(x, 0);
     }
 
     static int Fire(int x, int y)
@@ -133,7 +132,7 @@ public class BlockBlastTests
     [Fact]
     public void FiveMakeARocketThatClearsItsLine()
     {
-        Assert.True(MakeBoost(5, 0).MainType == Type.Horizontal || Main(0, 0).MainType == Type.Vertical);
+        Assert.True(MakeBoost(5, 0).MainType == Type.Horizontal || Piece(0, 0).MainType == Type.Vertical);
         Assert.Equal(50 + 8 * 10, Fire(0, 0));
     }
 
@@ -155,7 +154,7 @@ public class BlockBlastTests
         int blue = 0;
         for (int x = 0; x < 9; x++)
             for (int y = 0; y < 8; y++)
-                if (Main(x, y).SubType == PlayObject.PlayObjectColor.Blue) blue++;
+                if (Piece(x, y).SubType == PlayObject.PlayObjectColor.Blue) blue++;
         Assert.Equal(0, blue);
     }
 
@@ -167,7 +166,7 @@ public class BlockBlastTests
         int count = 0;
         for (int x = 0; x < 9; x++)
             for (int y = 0; y < 9; y++)
-                if (Main(x, y).MainType == Type.Normal && Main(x, y).SubType == bomb.SubType) count++;
+                if (Piece(x, y).MainType == Type.Normal && Piece(x, y).SubType == bomb.SubType) count++;
         Assert.Equal(10 * count, Fire(0, 0));
     }
 
@@ -179,7 +178,7 @@ public class BlockBlastTests
         Paint("", "", "", "", "", "", "", "", "yy");
         Tap(0, 0);
         Assert.Equal(1, LevelObjectives.instance.Left[3]);
-        Assert.Equal(Type.UnmatchableDestroyFall, Main(7, 0).MainType);
+        Assert.Equal(Type.UnmatchableDestroyFall, Piece(7, 0).MainType);
         Checker();
         Paint("", "", "", "", "", "", "", "", "???yy");
         Tap(3, 0);
@@ -213,7 +212,7 @@ public class BlockBlastTests
     {
         Play(Level("moves 9\ncolors 4\nkeys 1 1"));
         Checker();
-        Main(0, 1).Init(Type.MissionKey, PlayObject.PlayObjectColor.Bunny);
+        Piece(0, 1).Init(Type.MissionKey, PlayObject.PlayObjectColor.Bunny);
         Paint("", "", "", "", "", "", "", "", "yy");
         PlayerPrefs.SetString("ass", "1");
         Engine.Press(-3.2f, -3.2f);

@@ -161,6 +161,7 @@ namespace BlockBlast {
                 FireBoost(touched, counter, 0f);
             } else {
                 PlayObject.PlayObjectType creation = GetCreationType(group.Count);
+                // The preview shows a horizontal rocket; either way round is made.
                 if(creation == PlayObject.PlayObjectType.Horizontal && UnityEngine.Random.Range(0, 2) == 0) creation = PlayObject.PlayObjectType.Vertical;
                 for(int i = 0; i < group.Count; i++) {
                     group[i].OnDirectHit(group[i] == touched ? creation : PlayObject.PlayObjectType.Normal, counter, GetDelay(touched, group[i]), group, PlayObject.PlayObjectColor.Non, false);
