@@ -78,9 +78,7 @@ public static class BubbleScene
         buyBoost.BoostName = Label("BoostName", buyBoost.transform);
         buyBoost.BoostPrice = Label("BoostPrice", buyBoost.transform);
         buyBoost.BoostImage = Art.Make("BoostImage", buyBoost.transform, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
-        // Left active off screen so that a click can open it; it deactivates itself once it closes.
-        BuyUpgradePanel upgrade = Panel<BuyUpgradePanel>("BuyUpgrade", MenuPanel.PanelType.BuyUpgrade, panels, true);
-        upgrade.transform.position = new Vector3(-5f, 0, 0);
+        BuyUpgradePanel upgrade = Panel<BuyUpgradePanel>("BuyUpgrade", MenuPanel.PanelType.BuyUpgrade, panels, false);
         upgrade.PlusIcon = Art.Make("PlusIcon", superAim.transform, typeof(RectTransform));
         Panel<IAPPanel>("Shop", MenuPanel.PanelType.IAPShop, panels, true);
         Panel<MenuPanel>("StartPlayPop", MenuPanel.PanelType.StartPlayPop, panels, false);

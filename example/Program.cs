@@ -56,11 +56,14 @@ public static class Program
         }
     }
 
-    /// <summary>A UI button: calls the handler on a component of the named active object.</summary>
+    /// <summary>
+    /// A UI button: calls the handler on a component of the named object, the active one first (a
+    /// button may call a handler on an inactive panel, which the handler then shows).
+    /// </summary>
     static void Click(string objectName, string method, string arg)
     {
-        GameObject go = GameObject.Find(objectName);
-        if (go == null) { Console.WriteLine("No active object " + objectName); return; }
+        GameObject go = Named(objectName);
+        if (go == null) { Console.WriteLine("No object " + objectName); return; }
         foreach (Component component in go.GetComponents())
         {
             foreach (MethodInfo m in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
@@ -78,8 +81,7 @@ public static class Program
     /// <summary>The screen's stand-in: every public field of the object's components.</summary>
     static void Show(string objectName)
     {
-        GameObject go = null;
-        foreach (GameObject o in Engine.Objects) if (o.name == objectName && (go == null || o.activeInHierarchy)) go = o;
+        GameObject go = Named(objectName);
         if (go == null) { Console.WriteLine("No object " + objectName); return; }
         Console.WriteLine(go.name + (go.activeInHierarchy ? " (active)" : " (inactive)") + " at " + go.transform.position);
         foreach (Component component in go.GetComponents())
@@ -88,6 +90,13 @@ public static class Program
             foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
                 Console.WriteLine("    " + f.Name + " = " + Format(f.GetValue(component)));
         }
+    }
+
+    static GameObject Named(string objectName)
+    {
+        GameObject go = GameObject.Find(objectName);
+        if (go == null) foreach (GameObject o in Engine.Objects) if (o.name == objectName) return o;
+        return go;
     }
 
     static string Format(object value)

@@ -223,7 +223,7 @@ public class BubbleTests
     {
         Play(Level("100", "5", "R........."));
         PlayerPrefs.SetInt("cur", 10);
-        BuyUpgradePanel upgrade = GameObject.Find("BuyUpgrade").GetComponent<BuyUpgradePanel>();
+        BuyUpgradePanel upgrade = GameObject.Find("Panels").transform.Find("BuyUpgrade").GetComponent<BuyUpgradePanel>();
         upgrade.ShowOnClick();
         Engine.Wait(1f);
         upgrade.BuyOnClick();
