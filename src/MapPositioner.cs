@@ -58,6 +58,19 @@ public class MapPositioner : MonoBehaviour
         CurrentPathColor = PathColorRefarance.texture. GetPixel(centerX, centerY);
     }
 
+    /// <summary>
+    /// A won level, as Start reads it back: "mlc" keeps the highest level completed, "ass" one star
+    /// digit a level, the best kept.
+    /// </summary>
+    public static void SaveWin(int level, int stars)
+    {
+        PlayerPrefs.SetInt("mlc", Mathf.Max(PlayerPrefs.GetInt("mlc"), level));
+        string allStars = PlayerPrefs.GetString("ass").PadRight(level, '0');
+        if (allStars[level - 1] - '0' < stars)
+            allStars = allStars.Substring(0, level - 1) + stars + allStars.Substring(level);
+        PlayerPrefs.SetString("ass", allStars);
+    }
+
     public void GoToLevel(int level)
     {
         if (level == 0)

@@ -458,17 +458,12 @@ namespace BlockBlast {
         }
 
         /// <summary>
-        /// A win keeps the highest level completed in "mlc" and the level's best stars in "ass".
+        /// A win is kept for the map through MapPositioner.SaveWin.
         /// </summary>
         public void EndLevel(bool won, int stars) {
             IsPlaying = false;
             IsMoveRunning = false;
-            if(won) {
-                PlayerPrefs.SetInt("mlc", Mathf.Max(PlayerPrefs.GetInt("mlc"), CurrentLevel));
-                string all = PlayerPrefs.GetString("ass").PadRight(CurrentLevel, '0');
-                if(all[CurrentLevel - 1] - '0' < stars) all = all.Substring(0, CurrentLevel - 1) + stars + all.Substring(CurrentLevel);
-                PlayerPrefs.SetString("ass", all);
-            }
+            if(won) MapPositioner.SaveWin(CurrentLevel, stars);
             ResultText.text = won ? "Level " + CurrentLevel + " complete: " + stars + " stars" : "Level " + CurrentLevel + " failed";
             PanelController.instance.GameOver.Show();
         }

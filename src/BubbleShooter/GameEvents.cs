@@ -70,7 +70,7 @@ namespace BubbleShooter
         }
 
         /// <summary>
-        /// A win keeps the level in "mlc" and its stars in "ass" (one digit a level, the best kept).
+        /// A win is kept for the map through MapPositioner.SaveWin.
         /// </summary>
         void GameOver(bool win)
         {
@@ -79,13 +79,7 @@ namespace BubbleShooter
             var level = GameHandler.CurrentLevel;
             if (win && level > 0)
             {
-                PlayerPrefs.SetInt("mlc", Mathf.Max(PlayerPrefs.GetInt("mlc"), level));
-                var allStars = PlayerPrefs.GetString("ass").PadRight(level, '0');
-                if (allStars[level - 1] - '0' < stars)
-                {
-                    allStars = allStars.Substring(0, level - 1) + stars + allStars.Substring(level);
-                }
-                PlayerPrefs.SetString("ass", allStars);
+                MapPositioner.SaveWin(level, stars);
             }
             ResultText.text = (win ? "Level complete\n" + stars + " stars" : "Level failed") + "\nscore " + Score;
             Debug.Log("Level " + level + ": " + ResultText.text.Replace("\n", ", "));
