@@ -72,32 +72,32 @@ public static class BlockBlastScene
         LevelObjectives objectives = Art.Make("LevelObjectives", ui, typeof(RectTransform)).AddComponent<LevelObjectives>();
         objectives.ObjectiveImages = new Image[4];
         objectives.ObjectiveTexts = new Text[4];
-        UIStartObjectivesPanel start = UI("StartObjectives", ui, -7.2f, 0).AddComponent<UIStartObjectivesPanel>();
-        start.objectiveParent = UI("StartObjectiveIcons", start.transform, 0, 0).GetComponent<RectTransform>();
+        UIStartObjectivesPanel start = Art.UI("StartObjectives", ui, -7.2f, 0).AddComponent<UIStartObjectivesPanel>();
+        start.objectiveParent = Art.UI("StartObjectiveIcons", start.transform, 0, 0).GetComponent<RectTransform>();
         for (int i = 0; i < 4; i++)
         {
-            objectives.ObjectiveImages[i] = UI("Objective" + i, objectives.transform, (i - 1.5f) * 0.7f, 4.5f, typeof(Image)).GetComponent<Image>();
+            objectives.ObjectiveImages[i] = Art.UI("Objective" + i, objectives.transform, (i - 1.5f) * 0.7f, 4.5f, typeof(Image)).GetComponent<Image>();
             objectives.ObjectiveTexts[i] = Label("ObjectiveText" + i, objectives.ObjectiveImages[i].transform, 0, -0.4f);
-            UI("StartObjective" + i, start.objectiveParent, (i - 1.5f) * 0.7f, 0, typeof(Image));
+            Art.UI("StartObjective" + i, start.objectiveParent, (i - 1.5f) * 0.7f, 0, typeof(Image));
         }
-        handler.BeforeBoosts = UI("BeforeBoostsMessage", ui, -7.2f, 0).AddComponent<BeforeBoostsMessage>();
+        handler.BeforeBoosts = Art.UI("BeforeBoostsMessage", ui, -7.2f, 0).AddComponent<BeforeBoostsMessage>();
         Art.Make("MenuButton", ui, typeof(RectTransform), typeof(PauseGamePanel));
         Art.Make("BoardView", null).AddComponent<BoardView>().Cell = Cell;
 
-        PanelController panels = UI("Panels", ui, 0, 0).AddComponent<PanelController>();
-        BubbleShooter.NoMovesPanel noMoves = Panel<BubbleShooter.NoMovesPanel>("NoMoreMoves", MenuPanel.PanelType.NoMoreMoves, panels, true);
+        PanelController panels = Art.UI("Panels", ui, 0, 0).AddComponent<PanelController>();
+        BubbleShooter.NoMovesPanel noMoves = Art.Panel<BubbleShooter.NoMovesPanel>("NoMoreMoves", MenuPanel.PanelType.NoMoreMoves, panels, true);
         noMoves.PriceText = Label("PriceText", noMoves.transform, 0, 0);
         noMoves.RewardBtnText = Label("RewardBtnText", noMoves.transform, 0, -1f);
-        noMoves.RewardBtnRext = UI("RewardButton", noMoves.transform, 0, -1f).GetComponent<RectTransform>();
-        BuyBoostPanel buyBoost = Panel<BuyBoostPanel>("BuyBoost", MenuPanel.PanelType.BuyBoost, panels, false);
+        noMoves.RewardBtnRext = Art.UI("RewardButton", noMoves.transform, 0, -1f).GetComponent<RectTransform>();
+        BuyBoostPanel buyBoost = Art.Panel<BuyBoostPanel>("BuyBoost", MenuPanel.PanelType.BuyBoost, panels, false);
         buyBoost.BoostName = Label("BoostName", buyBoost.transform, 0, 1f);
         buyBoost.BoostPrice = Label("BoostPrice", buyBoost.transform, 0, -1f);
-        buyBoost.BoostImage = UI("BoostImage", buyBoost.transform, 0, 0, typeof(Image)).GetComponent<Image>();
-        Panel<IAPPanel>("Shop", MenuPanel.PanelType.IAPShop, panels, true);
-        Panel<PauseGamePanel>("PauseGame", MenuPanel.PanelType.PauseGame, panels, false);
-        handler.ResultText = Label("ResultText", Panel<PauseGamePanel>("GameOver", MenuPanel.PanelType.GameOver, panels, false).transform, 0, 1f);
+        buyBoost.BoostImage = Art.UI("BoostImage", buyBoost.transform, 0, 0, typeof(Image)).GetComponent<Image>();
+        Art.Panel<IAPPanel>("Shop", MenuPanel.PanelType.IAPShop, panels, true);
+        Art.Panel<PauseGamePanel>("PauseGame", MenuPanel.PanelType.PauseGame, panels, false);
+        handler.ResultText = Label("ResultText", Art.Panel<PauseGamePanel>("GameOver", MenuPanel.PanelType.GameOver, panels, false).transform, 0, 1f);
         panels.Panels = panels.GetComponentsInChildren<MenuPanel>(true);
-        panels.GameCurrencyPanel = UI("GameCurrency", ui, 2.5f, 6f, typeof(GameCurrency)).GetComponent<GameCurrency>();
+        panels.GameCurrencyPanel = Art.UI("GameCurrency", ui, 2.5f, 6f, typeof(GameCurrency)).GetComponent<GameCurrency>();
         panels.GameCurrencyPanel.AmountText = Label("AmountText", panels.GameCurrencyPanel.transform, 0, 0);
         panels.GameCurrencyPanel.gameObject.SetActive(false);
     }
@@ -145,26 +145,9 @@ public static class BlockBlastScene
         return Pooled(rocket.gameObject);
     }
 
-    static GameObject UI(string name, Transform parent, float x, float y, params System.Type[] components)
-    {
-        GameObject go = Art.Make(name, parent, typeof(RectTransform));
-        foreach (System.Type type in components) go.AddComponent(type);
-        go.transform.localPosition = new Vector3(x, y, 0);
-        if (go.GetComponent<Image>() != null) go.GetComponent<Image>().sprite = Art.Blank();
-        return go;
-    }
-
     static Text Label(string name, Transform parent, float x, float y)
     {
-        return UI(name, parent, x, y, typeof(Text)).GetComponent<Text>();
-    }
-
-    static T Panel<T>(string name, MenuPanel.PanelType type, PanelController panels, bool active) where T : MenuPanel
-    {
-        T panel = UI(name, panels.transform, -5f, 0).AddComponent<T>();
-        panel.MenuType = type;
-        panel.gameObject.SetActive(active);
-        return panel;
+        return Art.UI(name, parent, x, y, typeof(Text)).GetComponent<Text>();
     }
 }
 

@@ -11,10 +11,10 @@ public static class BrickBreakerScene
         Art.Make("LeftEdge", null).transform.position = new Vector3(-5.5f, 0, 0);
         Art.Make("RightEdge", null).transform.position = new Vector3(5.5f, 0, 0);
         Art.Make("TopEdge", null).transform.position = new Vector3(0, 7f, 0);
-        Wall("LeftWall", new Vector3(-5.75f, 0, 0), new Vector2(0.5f, 20f));
-        Wall("RightWall", new Vector3(5.75f, 0, 0), new Vector2(0.5f, 20f));
-        Wall("TopWall", new Vector3(0, 7.25f, 0), new Vector2(12f, 0.5f));
-        Wall("Paddle", new Vector3(0, -6f, 0), new Vector2(3f, 0.3f)).tag = "Paddle";
+        Art.Collider("LeftWall", null, 0, new Vector3(-5.75f, 0, 0), new Vector2(0.5f, 20f));
+        Art.Collider("RightWall", null, 0, new Vector3(5.75f, 0, 0), new Vector2(0.5f, 20f));
+        Art.Collider("TopWall", null, 0, new Vector3(0, 7.25f, 0), new Vector2(12f, 0.5f));
+        Art.Collider("Paddle", null, 0, new Vector3(0, -6f, 0), new Vector2(3f, 0.3f)).tag = "Paddle";
 
         GameObject brick = Art.Make("Brick", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Brick));
         brick.GetComponent<SpriteRenderer>().sprite = Art.Blank();
@@ -31,13 +31,5 @@ public static class BrickBreakerScene
         Ball script = ball.AddComponent<Ball>();
         script.Speed = 6f;
         script.mask = ~(1 << BallLayer);
-    }
-
-    static GameObject Wall(string name, Vector3 position, Vector2 size)
-    {
-        GameObject wall = Art.Make(name, null, typeof(BoxCollider2D));
-        wall.transform.position = position;
-        wall.GetComponent<BoxCollider2D>().size = size;
-        return wall;
     }
 }

@@ -23,9 +23,9 @@ public static class BubbleScene
 
     public static void Build()
     {
-        Collider("LeftWall", null, 9, new Vector3(-3f, 0, 0), new Vector2(1f, 40f));
-        Collider("RightWall", null, 10, new Vector3(3f, 0, 0), new Vector2(1f, 40f));
-        Collider("Floor", null, 11, new Vector3(0, -6f, 0), new Vector2(6f, 1f));
+        Art.Collider("LeftWall", null, 9, new Vector3(-3f, 0, 0), new Vector2(1f, 40f));
+        Art.Collider("RightWall", null, 10, new Vector3(3f, 0, 0), new Vector2(1f, 40f));
+        Art.Collider("Floor", null, 11, new Vector3(0, -6f, 0), new Vector2(6f, 1f));
 
         GameObject grid = Art.Make("Grid", null, typeof(GridMovement), typeof(GameGrid));
         GridMovement movement = grid.GetComponent<GridMovement>();
@@ -38,7 +38,7 @@ public static class BubbleScene
         GameGrid gameGrid = grid.GetComponent<GameGrid>();
         gameGrid.BallRadius = Radius;
         gameGrid.BallsParent = grid.transform;
-        gameGrid.TopBar = Collider("TopBar", grid.transform, 13, Vector3.zero, new Vector2(6f, 2 * Radius)).transform;
+        gameGrid.TopBar = Art.Collider("TopBar", grid.transform, 13, Vector3.zero, new Vector2(6f, 2 * Radius)).transform;
         GameObject ball = Template("Ball", 50);
         ball.layer = 12;
         CircleCollider2D circle = ball.AddComponent<CircleCollider2D>();
@@ -70,33 +70,24 @@ public static class BubbleScene
         GameObject superAim = Art.Make("SuperAimButton", ui, typeof(RectTransform));
 
         PanelController panels = Art.Make("Panels", ui, typeof(RectTransform)).AddComponent<PanelController>();
-        NoMovesPanel noMoves = Panel<NoMovesPanel>("NoMoreMoves", MenuPanel.PanelType.NoMoreMoves, panels, true);
+        NoMovesPanel noMoves = Art.Panel<NoMovesPanel>("NoMoreMoves", MenuPanel.PanelType.NoMoreMoves, panels, true);
         noMoves.PriceText = Label("PriceText", noMoves.transform);
         noMoves.RewardBtnText = Label("RewardBtnText", noMoves.transform);
         noMoves.RewardBtnRext = Art.Make("RewardButton", noMoves.transform, typeof(RectTransform)).GetComponent<RectTransform>();
-        BuyBoostPanel buyBoost = Panel<BuyBoostPanel>("BuyBoost", MenuPanel.PanelType.BuyBoost, panels, true);
+        BuyBoostPanel buyBoost = Art.Panel<BuyBoostPanel>("BuyBoost", MenuPanel.PanelType.BuyBoost, panels, true);
         buyBoost.BoostName = Label("BoostName", buyBoost.transform);
         buyBoost.BoostPrice = Label("BoostPrice", buyBoost.transform);
         buyBoost.BoostImage = Art.Make("BoostImage", buyBoost.transform, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
-        BuyUpgradePanel upgrade = Panel<BuyUpgradePanel>("BuyUpgrade", MenuPanel.PanelType.BuyUpgrade, panels, false);
+        BuyUpgradePanel upgrade = Art.Panel<BuyUpgradePanel>("BuyUpgrade", MenuPanel.PanelType.BuyUpgrade, panels, false);
         upgrade.PlusIcon = Art.Make("PlusIcon", superAim.transform, typeof(RectTransform));
-        Panel<IAPPanel>("Shop", MenuPanel.PanelType.IAPShop, panels, true);
-        Panel<MenuPanel>("StartPlayPop", MenuPanel.PanelType.StartPlayPop, panels, false);
-        Panel<PauseGamePanel>("PauseGame", MenuPanel.PanelType.PauseGame, panels, false);
-        events.ResultText = Label("ResultText", Panel<PauseGamePanel>("GameOver", MenuPanel.PanelType.GameOver, panels, false).transform);
+        Art.Panel<IAPPanel>("Shop", MenuPanel.PanelType.IAPShop, panels, true);
+        Art.Panel<MenuPanel>("StartPlayPop", MenuPanel.PanelType.StartPlayPop, panels, false);
+        Art.Panel<PauseGamePanel>("PauseGame", MenuPanel.PanelType.PauseGame, panels, false);
+        events.ResultText = Label("ResultText", Art.Panel<PauseGamePanel>("GameOver", MenuPanel.PanelType.GameOver, panels, false).transform);
         panels.Panels = panels.GetComponentsInChildren<MenuPanel>(true);
         panels.GameCurrencyPanel = Art.Make("GameCurrency", ui, typeof(RectTransform), typeof(GameCurrency)).GetComponent<GameCurrency>();
         panels.GameCurrencyPanel.AmountText = Label("AmountText", panels.GameCurrencyPanel.transform);
         panels.GameCurrencyPanel.gameObject.SetActive(false);
-    }
-
-    static GameObject Collider(string name, Transform parent, int layer, Vector3 position, Vector2 size)
-    {
-        GameObject wall = Art.Make(name, parent, typeof(BoxCollider2D));
-        wall.layer = layer;
-        wall.transform.position = position;
-        wall.GetComponent<BoxCollider2D>().size = size;
-        return wall;
     }
 
     /// <summary>An inactive template with a blank sprite of that many pixels (100 a unit).</summary>
@@ -119,13 +110,5 @@ public static class BubbleScene
         boost.boostType = type;
         boost.Fill = boost.GetComponent<Image>();
         boost.Fill.sprite = Art.Blank(50, 50);
-    }
-
-    static T Panel<T>(string name, MenuPanel.PanelType type, PanelController panels, bool active) where T : MenuPanel
-    {
-        T panel = Art.Make(name, panels.transform, typeof(RectTransform)).AddComponent<T>();
-        panel.MenuType = type;
-        panel.gameObject.SetActive(active);
-        return panel;
     }
 }

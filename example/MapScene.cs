@@ -12,31 +12,31 @@ public static class MapScene
 {
     public static void Build()
     {
-        Transform map = UI("Map", null, 0, -6.4f).transform;
+        Transform map = Art.UI("Map", null, 0, -6.4f).transform;
         MapPositioner positioner = Art.Make("MapPositioner", null).AddComponent<MapPositioner>();
-        positioner.MapsParent = UI("MapsParent", map, 0, 0).GetComponent<RectTransform>();
-        positioner.LowestPosition = UI("LowestPosition", map, 0, 0).GetComponent<RectTransform>();
+        positioner.MapsParent = Art.UI("MapsParent", map, 0, 0).GetComponent<RectTransform>();
+        positioner.LowestPosition = Art.UI("LowestPosition", map, 0, 0).GetComponent<RectTransform>();
         positioner.MapsRects = new RectTransform[3];
         for (int i = 0; i < 3; i++)
         {
-            RectTransform piece = UI("MapPiece" + (i + 1), positioner.MapsParent, 0, 0, typeof(Image)).GetComponent<RectTransform>();
+            RectTransform piece = Art.UI("MapPiece" + (i + 1), positioner.MapsParent, 0, 0, typeof(Image)).GetComponent<RectTransform>();
             piece.sizeDelta = new Vector2(7.2f, 10f);
-            UI("Background", piece, 0, 0, typeof(Image));
-            UI("Path", piece, 0, 0, typeof(Image), typeof(PathColorSet)).GetComponent<PathColorSet>().Main = true;
-            UI("PathShade", piece, 0, 0.1f, typeof(Image), typeof(PathColorSet));
+            Art.UI("Background", piece, 0, 0, typeof(Image));
+            Art.UI("Path", piece, 0, 0, typeof(Image), typeof(PathColorSet)).GetComponent<PathColorSet>().Main = true;
+            Art.UI("PathShade", piece, 0, 0.1f, typeof(Image), typeof(PathColorSet));
             positioner.MapsRects[i] = piece;
         }
         Transform positions = Art.Make("ButtonPositions", null).transform;
         for (int i = 1; i <= 11; i++)
-            UI("Pos" + i, positions, (i % 5 - 2) * 1f, -4.5f + (i - 1) * 0.9f);
+            Art.UI("Pos" + i, positions, (i % 5 - 2) * 1f, -4.5f + (i - 1) * 0.9f);
 
-        GameObject button = UI("LevelButton", null, 0, 0, typeof(Image), typeof(LevelButton));
+        GameObject button = Art.UI("LevelButton", null, 0, 0, typeof(Image), typeof(LevelButton));
         LevelButton level = button.GetComponent<LevelButton>();
-        level.LevelText = UI("Number", button.transform, 0, 0, typeof(Text)).GetComponent<Text>();
-        level.LockImage = UI("Lock", button.transform, 0, 0, typeof(Image));
+        level.LevelText = Art.UI("Number", button.transform, 0, 0, typeof(Text)).GetComponent<Text>();
+        level.LockImage = Art.UI("Lock", button.transform, 0, 0, typeof(Image));
         level.Stars = new GameObject[3];
         for (int i = 0; i < 3; i++)
-            level.Stars[i] = UI("Star" + (i + 1), button.transform, (i - 1) * 0.2f, 0.3f, typeof(Image));
+            level.Stars[i] = Art.UI("Star" + (i + 1), button.transform, (i - 1) * 0.2f, 0.3f, typeof(Image));
         button.SetActive(false);
         positioner.LevelButtonPrefab = button;
 
@@ -49,41 +49,28 @@ public static class MapScene
         positioner.WheelRect = Rect("Wheel", null, 0, 5f);
         positioner.WheelRect.sizeDelta = new Vector2(1f, 1f);
 
-        positioner.Gift = UI("Gift", positioner.MapsParent, 0, 0, typeof(Image), typeof(MapGift)).GetComponent<MapGift>();
+        positioner.Gift = Art.UI("Gift", positioner.MapsParent, 0, 0, typeof(Image), typeof(MapGift)).GetComponent<MapGift>();
         positioner.Gift.Offset = new Vector3(1f, 0.5f, 0);
-        UI("Finger", positioner.Gift.transform, -1f, 0, typeof(Image), typeof(FingerScript)).GetComponent<FingerScript>().Range = 0.2f;
+        Art.UI("Finger", positioner.Gift.transform, -1f, 0, typeof(Image), typeof(FingerScript)).GetComponent<FingerScript>().Range = 0.2f;
         MapDrag drag = Art.Make("MapDrag", null).AddComponent<MapDrag>();
         drag.ComingSoon = Rect("ComingSoon", positioner.MapsParent, 0, 0);
 
-        PanelController panels = UI("Panels", null, 0, 0).AddComponent<PanelController>();
-        IAPPanel shop = UI("Shop", panels.transform, -5f, 0, typeof(IAPPanel)).GetComponent<IAPPanel>();
+        PanelController panels = Art.UI("Panels", null, 0, 0).AddComponent<PanelController>();
+        IAPPanel shop = Art.UI("Shop", panels.transform, -5f, 0, typeof(IAPPanel)).GetComponent<IAPPanel>();
         shop.MenuType = MenuPanel.PanelType.IAPShop;
         panels.Panels = new MenuPanel[] { shop };
-        panels.GameCurrencyPanel = UI("GameCurrency", null, 0, 5.5f, typeof(GameCurrency)).GetComponent<GameCurrency>();
-        panels.GameCurrencyPanel.AmountText = UI("AmountText", panels.GameCurrencyPanel.transform, 0, 0, typeof(Text)).GetComponent<Text>();
+        panels.GameCurrencyPanel = Art.UI("GameCurrency", null, 0, 5.5f, typeof(GameCurrency)).GetComponent<GameCurrency>();
+        panels.GameCurrencyPanel.AmountText = Art.UI("AmountText", panels.GameCurrencyPanel.transform, 0, 0, typeof(Text)).GetComponent<Text>();
         panels.GameCurrencyPanel.gameObject.SetActive(false);
-        Art.Make("Common", null, typeof(Common)).GetComponent<Common>().CurrencyText = UI("CurrencyText", positioner.CurrencyRect, -0.5f, -0.3f, typeof(Text)).GetComponent<Text>();
+        Art.Make("Common", null, typeof(Common)).GetComponent<Common>().CurrencyText = Art.UI("CurrencyText", positioner.CurrencyRect, -0.5f, -0.3f, typeof(Text)).GetComponent<Text>();
 
-        CrossPromotionAd ad = UI("CrossPromotionAd", null, 0, 0, typeof(CrossPromotionAd)).GetComponent<CrossPromotionAd>();
-        ad.img = UI("CPIcon", ad.transform, 0, 0, typeof(Image)).GetComponent<Image>();
-        UI("NewVersionButton", null, 0, -5.5f, typeof(Image), typeof(NewVersionButton));
-    }
-
-    /// <summary>A UI object at that local position, with a blank sprite when it has an Image.</summary>
-    static GameObject UI(string name, Transform parent, float x, float y, params Type[] components)
-    {
-        GameObject go = Art.Make(name, parent, typeof(RectTransform));
-        for (int i = 0; i < components.Length; i++)
-            go.AddComponent(components[i]);
-        go.transform.localPosition = new Vector3(x, y, 0);
-        Image image = go.GetComponent<Image>();
-        if (image != null)
-            image.sprite = Art.Blank();
-        return go;
+        CrossPromotionAd ad = Art.UI("CrossPromotionAd", null, 0, 0, typeof(CrossPromotionAd)).GetComponent<CrossPromotionAd>();
+        ad.img = Art.UI("CPIcon", ad.transform, 0, 0, typeof(Image)).GetComponent<Image>();
+        Art.UI("NewVersionButton", null, 0, -5.5f, typeof(Image), typeof(NewVersionButton));
     }
 
     static RectTransform Rect(string name, Transform parent, float x, float y)
     {
-        return UI(name, parent, x, y).GetComponent<RectTransform>();
+        return Art.UI(name, parent, x, y).GetComponent<RectTransform>();
     }
 }
