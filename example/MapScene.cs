@@ -59,9 +59,6 @@ public static class MapScene
         IAPPanel shop = Art.UI("Shop", panels.transform, -5f, 0, typeof(IAPPanel)).GetComponent<IAPPanel>();
         shop.MenuType = MenuPanel.PanelType.IAPShop;
         panels.Panels = new MenuPanel[] { shop };
-        panels.GameCurrencyPanel = Art.UI("GameCurrency", null, 0, 5.5f, typeof(GameCurrency)).GetComponent<GameCurrency>();
-        panels.GameCurrencyPanel.AmountText = Art.UI("AmountText", panels.GameCurrencyPanel.transform, 0, 0, typeof(Text)).GetComponent<Text>();
-        panels.GameCurrencyPanel.gameObject.SetActive(false);
         Art.Make("Common", null, typeof(Common)).GetComponent<Common>().CurrencyText = Art.UI("CurrencyText", positioner.CurrencyRect, -0.5f, -0.3f, typeof(Text)).GetComponent<Text>();
 
         CrossPromotionAd ad = Art.UI("CrossPromotionAd", null, 0, 0, typeof(CrossPromotionAd)).GetComponent<CrossPromotionAd>();

@@ -22,7 +22,5 @@ public class GameCurrency : MonoBehaviour
     public void UpdateAmount()
     {
         AmountText.text = PlayerPrefs.GetInt("cur").ToString();
-        if (Common.instance != null)
-            Common.instance.RefreshCurrency();
     }
 }

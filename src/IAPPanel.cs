@@ -15,6 +15,6 @@ public class IAPPanel : MenuPanel
 
     public static bool CanShow()
     {
-        return instance != null && AnalyticsHandler.instance.IsIAPActive();
+        return AnalyticsHandler.instance.IsIAPActive();
     }
 }

@@ -4,8 +4,8 @@ using UnityEngine.SceneManagement;
 public class StartGamePanel : MenuPanel
 {
     /// <summary>
-    /// Hands the level and its file's text (null when it has none, so the game's defaults apply)
-    /// to the current game, then loads its scene.
+    /// Hands the level and its file's text (null when it has none; BubbleShooter then plays its
+    /// defaults) to the current game, then loads its scene.
     /// </summary>
     public static void PlayLevel(int level)
     {

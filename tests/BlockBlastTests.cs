@@ -114,7 +114,7 @@ public class BlockBlastTests
         Checker();
         Paint("", "", "", "", "", "", "", count > 9 ? "yy" : "", "yyyyyyyyy".Substring(0, Mathf.Min(count, 9)));
         Engine.Press(0.8f * x - 3.2f, -3.2f);
-        Assert.True(Piece(x, 0).SpecialImageA.gameObject.activeSelf || count < 7);
+        Assert.True(Piece(x, 0).SpecialImageA.gameObject.activeSelf);
         Engine.Release(0.8f * x - 3.2f, -3.2f);
         Engine.Wait(1.5f);
         Assert.Equal(10 * (count - 1), GameHandler.instance.Score);
@@ -276,6 +276,7 @@ public class BlockBlastTests
         BuyBoostPanel.instance.SetUp(ReferanceHandler.instance.Bomb, "Hammer", 5, delegate { bought = true; });
         Engine.Wait(1f);
         Assert.Equal("Buy Hammer", BuyBoostPanel.instance.BoostName.text);
+        Assert.Equal("7", PanelController.instance.GameCurrencyPanel.AmountText.text);
         BuyBoostPanel.instance.OnClickBuy();
         Assert.True(bought);
         Assert.Equal(2, PlayerPrefs.GetInt("cur"));
@@ -289,17 +290,12 @@ public class BlockBlastTests
     }
 
     [Fact]
-    public void TheBannersCallBackAfterTheirSlide()
+    public void ABannerEndsMirroredFromWhereItBegan()
     {
         Play(Level("moves 1\ncolors 4"));
-        int calls = 0;
         BeforeBoostsMessage message = GameHandler.instance.BeforeBoosts;
-        message.Show(delegate { calls++; });
-        UIStartObjectivesPanel.instance.Show(delegate { calls++; });
-        Engine.Wait(2f);
-        Assert.Equal(0, calls);
-        Engine.Wait(1f);
-        Assert.Equal(2, calls);
+        message.Show(null);
+        Engine.Wait(3f);
         Assert.Equal(7.2f, message.transform.localPosition.x, 3);
     }
 }

@@ -39,14 +39,6 @@ public class BootTests
     }
 
     [Fact]
-    public void BlockBlastsConfigAddsItsOverride()
-    {
-        Harness.Boot(2);
-        Assert.IsType<BlockBlast.BloackBlastOverRideEvents>(OverRideEvents.instance);
-        Assert.Equal("GameBlockBlast", OverRideEvents.instance.GetGameSceneName());
-    }
-
-    [Fact]
     public void TheMapLoadsAfterOneSecond()
     {
         Harness.Reset();

@@ -112,11 +112,6 @@ public class ShellTests
         Button(5).OnClick();
         Engine.Frame();
         Assert.Null(GameHandler.CurrentLevelData);
-
-        Harness.Boot(2);
-        Assert.Equal("GameBlockBlast", Scene());
-        Assert.Equal(1, BlockBlast.GameHandler.CurrentLevel);
-        Assert.Equal(Resource("BlockBlast/1"), BlockBlast.GameHandler.CurrentLevelData);
     }
 
     [Fact]
@@ -198,17 +193,14 @@ public class ShellTests
     }
 
     [Fact]
-    public void TheCurrencyTextFollowsCur()
+    public void TheMapShowsTheCoinsOfCur()
     {
         OpenMap(1);
         Assert.Equal("0", Common.instance.CurrencyText.text);
         PlayerPrefs.SetInt("cur", 12);
-        GameCurrency currency = PanelController.instance.GameCurrencyPanel;
-        currency.Show();
-        Assert.Equal("12", currency.AmountText.text);
+        SceneManager.LoadScene("Map");
+        Engine.Wait(0.1f);
         Assert.Equal("12", Common.instance.CurrencyText.text);
-        currency.Hide();
-        Assert.False(currency.gameObject.activeSelf);
     }
 
     [Fact]

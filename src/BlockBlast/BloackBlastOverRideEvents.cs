@@ -4,15 +4,11 @@ namespace BlockBlast {
     /// </summary>
     public class BloackBlastOverRideEvents : OverRideEvents {
         public override bool CanOpenPauseMenu() {
-            return GameHandler.instance == null || !GameHandler.instance.IsMoveRunning;
+            return !GameHandler.instance.IsMoveRunning;
         }
 
         public override string GetGameSceneName() {
             return "GameBlockBlast";
-        }
-
-        public override string GetMapSceneName() {
-            return "Map";
         }
 
         public override void OnMoreMoves(int amount) {

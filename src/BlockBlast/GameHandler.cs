@@ -42,7 +42,6 @@ namespace BlockBlast {
         private List<Tile> fired = new List<Tile>();
         private Dictionary<string, int[]> levelValues = new Dictionary<string, int[]>();
 
-        #region primery
         void Awake() {
             instance = this;
         }
@@ -85,9 +84,7 @@ namespace BlockBlast {
         private int LevelValue(string name, int index) {
             return levelValues.ContainsKey(name) ? levelValues[name][index] : 0;
         }
-        #endregion
 
-        #region touch
         /// <summary>
         /// Selects the touched tile's group of one colour with the boost it would make, or a boost.
         /// </summary>
@@ -150,9 +147,7 @@ namespace BlockBlast {
             if(count >= 5) return PlayObject.PlayObjectType.Horizontal;
             return PlayObject.PlayObjectType.Normal;
         }
-        #endregion
 
-        #region move
         private IEnumerator MoveRoutine(Tile touched, List<Tile> group) {
             IsMoveRunning = true;
             CounterByReferance counter = new CounterByReferance();
@@ -369,9 +364,7 @@ namespace BlockBlast {
                 }
             }
         }
-        #endregion
 
-        #region pieces
         /// <summary>
         /// A pooled piece on the board, Init'ed with one of the level's colours. A refill
         /// (disableObjectiveCreation false) brings a key instead while the key goal needs one.
@@ -415,9 +408,7 @@ namespace BlockBlast {
             yield return new WaitForSeconds(0.5f);
             target.SetActive(false);
         }
-        #endregion
 
-        #region end
         /// <summary>
         /// Stars by the moves left: 3 with a third or more, 2 with any. Then the banner shows, each
         /// move left becomes a rocket and every boost on the board fires before the level ends.
@@ -473,6 +464,5 @@ namespace BlockBlast {
             ScoreText.text = Score.ToString();
             LevelText.text = CurrentLevel.ToString();
         }
-        #endregion
     }
 }

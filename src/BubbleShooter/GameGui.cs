@@ -4,7 +4,7 @@ using UnityEngine.UI;
 namespace BubbleShooter
 {
     /// <summary>
-    /// The level's texts: level, moves left and score, refreshed as moves and matches are made,
+    /// The level's texts: level, moves left and score, refreshed as moves are made,
     /// and a short "+N" pop where balls score.
     /// </summary>
     public class GameGui : MonoBehaviour
@@ -23,7 +23,6 @@ namespace BubbleShooter
         public void Create()
         {
             GameHandler.instance.OnMoveMade += Refresh;
-            GameHandler.instance.OnMatchMade += delegate (bool matched) { Refresh(); };
             Refresh();
         }
 

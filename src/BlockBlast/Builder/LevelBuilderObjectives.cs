@@ -1,12 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace BlockBlast.Builder {
+namespace BlockBlast.Builder
+{
     /// <summary>
     /// The level builder's goal fields: key types and count to bring down, colour types and count
     /// to collect, boxes to destroy and whether all ice must go.
     /// </summary>
-    public class LevelBuilderObjectives : MonoBehaviour {
+    public class LevelBuilderObjectives : MonoBehaviour
+    {
         public static LevelBuilderObjectives instance;
         public InputField BringDownTypesInput;
         public InputField BringDownTypesCount;
@@ -15,7 +17,8 @@ namespace BlockBlast.Builder {
         public InputField DestroyBoxInput;
         public Toggle DestroyIceToggle;
 
-        void Awake() {
+        void Awake()
+        {
             instance = this;
         }
     }
