@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// The "Map" scene with blank art, in world units on a 7.2 x 12.8 screen centred at 0: three map
 /// pieces (7.2 x 10) scrolled under MapsParent, whose root sits at the screen's bottom edge, level
 /// buttons at Pos1..Pos11, the gift, the coming-soon sign, the corner rects, the shop, the
-/// cross-promotion ad and the new-version button.
+/// exit panel, the cross-promotion ad and the new-version button.
 /// </summary>
 public static class MapScene
 {
@@ -58,7 +58,8 @@ public static class MapScene
         PanelController panels = Art.UI("Panels", null, 0, 0).AddComponent<PanelController>();
         IAPPanel shop = Art.UI("Shop", panels.transform, -5f, 0, typeof(IAPPanel)).GetComponent<IAPPanel>();
         shop.MenuType = MenuPanel.PanelType.IAPShop;
-        panels.Panels = new MenuPanel[] { shop };
+        panels.ExitGame = Art.Panel<ExitGamePanel>("ExitGame", MenuPanel.PanelType.ExitGame, panels, false);
+        panels.Panels = new MenuPanel[] { shop, panels.ExitGame };
         Art.Make("Common", null, typeof(Common)).GetComponent<Common>().CurrencyText = Art.UI("CurrencyText", positioner.CurrencyRect, -0.5f, -0.3f, typeof(Text)).GetComponent<Text>();
 
         CrossPromotionAd ad = Art.UI("CrossPromotionAd", null, 0, 0, typeof(CrossPromotionAd)).GetComponent<CrossPromotionAd>();

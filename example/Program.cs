@@ -7,7 +7,8 @@ using UnityEngine;
 /// <summary>
 /// The start: does the host's part. No argument boots the app as its config stands; a number sets up
 /// that project id first; a scene name opens that scene directly. Then it reads commands on standard
-/// input: tap/press/move/release X Y, click OBJECT METHOD [ARG], wait SECONDS, show [OBJECT], quit.
+/// input: tap/press/move/release X Y, click OBJECT METHOD [ARG], set OBJECT FIELD VALUE, wait SECONDS,
+/// show [OBJECT], quit.
 /// </summary>
 public static class Program
 {
@@ -50,6 +51,7 @@ public static class Program
             case "release": Engine.Release(Number(c[1]), Number(c[2])); break;
             case "wait": Engine.Wait(Number(c[1])); break;
             case "click": Click(c[1], c[2], c.Length > 3 ? c[3] : null); Engine.Frame(); break;
+            case "set": Set(c[1], c[2], string.Join(" ", c, 3, c.Length - 3)); break;
             case "show": if (c.Length > 1) Show(c[1]); else ShowScene(); break;
             case "quit": Engine.QuitRequested = true; break;
             default: Console.WriteLine("Unknown command " + c[0]); break;
@@ -58,7 +60,8 @@ public static class Program
 
     /// <summary>
     /// A UI button: calls the handler on a component of the named object, the active one first (a
-    /// button may call a handler on an inactive panel, which the handler then shows).
+    /// button may call a handler on an inactive panel, which the handler then shows). Public static
+    /// methods are the editor's buttons.
     /// </summary>
     static void Click(string objectName, string method, string arg)
     {
@@ -66,16 +69,36 @@ public static class Program
         if (go == null) { Console.WriteLine("No object " + objectName); return; }
         foreach (Component component in go.GetComponents())
         {
-            foreach (MethodInfo m in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+            foreach (MethodInfo m in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public))
             {
                 ParameterInfo[] p = m.GetParameters();
                 if (m.Name != method || p.Length != (arg == null ? 0 : 1)) continue;
-                object[] values = arg == null ? null : new object[] { p[0].ParameterType.IsEnum ? Enum.Parse(p[0].ParameterType, arg) : Convert.ChangeType(arg, p[0].ParameterType, CultureInfo.InvariantCulture) };
+                object[] values = arg == null ? null : new object[] { Value(p[0].ParameterType, arg) };
                 m.Invoke(component, values);
                 return;
             }
         }
         Console.WriteLine("No method " + method + " on " + objectName);
+    }
+
+    /// <summary>The inspector: sets a public field of a component of the named object.</summary>
+    static void Set(string objectName, string field, string value)
+    {
+        GameObject go = Named(objectName);
+        if (go == null) { Console.WriteLine("No object " + objectName); return; }
+        foreach (Component component in go.GetComponents())
+        {
+            FieldInfo f = component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public);
+            if (f == null) continue;
+            f.SetValue(component, Value(f.FieldType, value));
+            return;
+        }
+        Console.WriteLine("No field " + field + " on " + objectName);
+    }
+
+    static object Value(Type type, string text)
+    {
+        return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 
     /// <summary>The screen's stand-in: every public field of the object's components.</summary>

@@ -146,6 +146,8 @@ public class ProjectSelector : MonoBehaviour {
 
     public static void SetUpProject()
     {
+        if (instance.ReadFile(instance.ProjectId).Equals("null"))
+            return;
         LoadProjectData();
         MoveConfig(instance.ProjectId.ToString());
         ChangePackageApplovin();

@@ -204,6 +204,20 @@ public class ShellTests
     }
 
     [Fact]
+    public void TheExitPanelShowsMoreGamesAndQuits()
+    {
+        OpenMap(1);
+        ExitGamePanel exit = (ExitGamePanel)PanelController.instance.ExitGame;
+        exit.Show();
+        Engine.Wait(1f);
+        Assert.True(exit.IsIn);
+        Assert.Contains("Ads: interstitial", Output(exit.MoreGames));
+        Assert.False(Engine.QuitRequested);
+        exit.ExitGame();
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
     public void CrossPromotionLoadsAppsIconsAndInstalls()
     {
         OpenMap(1);
@@ -270,9 +284,12 @@ public class ShellTests
         Assert.Contains("package=\"com.example.third\"", File.ReadAllText(Path.Combine(Engine.DataPath, "Plugins", "Android", "AndroidManifest.xml")));
 
         // A project without a file changes nothing.
+        string manifest = File.ReadAllText(Path.Combine(Engine.DataPath, "Plugins", "Android", "AndroidManifest.xml"));
         project.ProjectId = 9;
-        ProjectSelector.LoadProjectData();
-        Assert.Equal("Third", project.ProductName);
+        project.PackageIdAndroid = "";
+        ProjectSelector.SetUpProject();
+        Assert.Equal(File.ReadAllText(data), Resource("config"));
+        Assert.Equal(manifest, File.ReadAllText(Path.Combine(Engine.DataPath, "Plugins", "Android", "AndroidManifest.xml")));
     }
 
     [Fact]
