@@ -8,25 +8,22 @@ namespace UTNotifications
 	{
 		public DateTime triggerAt;
 		public string title;
-		public string text;
 		public int id;
 	}
 
 	public class Manager
 	{
 		public static readonly Manager Instance = new Manager();
-		public bool Initialized;
 		public List<ScheduledNotification> Scheduled = new List<ScheduledNotification>();
 
 		public bool Initialize(bool willHandleReceivedNotifications, int startId, bool incrementalId)
 		{
-			Initialized = true;
 			return true;
 		}
 
 		public void ScheduleNotification(int triggerInSeconds, string title, string text, int id, IDictionary<string, string> userData, string notificationProfile, int badgeNumber)
 		{
-			ScheduledNotification n = new ScheduledNotification { triggerAt = DateTime.Now.AddSeconds(triggerInSeconds), title = title, text = text, id = id };
+			ScheduledNotification n = new ScheduledNotification { triggerAt = DateTime.Now.AddSeconds(triggerInSeconds), title = title, id = id };
 			Scheduled.Add(n);
 			Console.WriteLine("Notification " + id + " scheduled for " + n.triggerAt.ToString("yyyy-MM-dd HH:mm:ss") + ": " + title + " - " + text);
 		}

@@ -21,7 +21,6 @@ namespace UnityEngine
             if (pixels == null) { pixels = new Color[width * height]; for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.white; }
             if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
         }
-        public void Apply() { }
     }
 
     public class Sprite : Object
@@ -51,7 +50,6 @@ namespace UnityEngine
     public class Renderer : Behaviour
     {
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
@@ -59,7 +57,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
         public override Bounds bounds
         {
             get
@@ -77,26 +74,19 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string State;
-        public float speed = 1f;
         public void Play(string stateName) { State = stateName; }
-        public void Play(string stateName, int layer) { State = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { State = stateName; }
-        public void SetTrigger(string name) { State = name; }
     }
 
     public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool mute;
-        public float volume = 1f;
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             if (clip != null && !mute) Console.WriteLine("Sound " + clip.name);
         }
-        public void Play() { PlayOneShot(clip); }
     }
 
     /// <summary>Screen and world coincide on x and y: the pointer is given in world units.</summary>
@@ -118,7 +108,6 @@ namespace UnityEngine
             }
         }
         public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
     }
 }
 
@@ -132,7 +121,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
@@ -149,10 +137,5 @@ namespace UnityEngine.UI
     public class Toggle : Behaviour
     {
         public bool isOn;
-    }
-
-    public class Button : Behaviour
-    {
-        public bool interactable = true;
     }
 }

@@ -233,9 +233,7 @@ namespace UnityEngine
     {
         public static float time { get { return Engine.time; } }
         public static float deltaTime { get { return Engine.FrameTime * timeScale; } }
-        public static float fixedDeltaTime { get { return Engine.FrameTime; } }
         public static float timeScale = 1f;
-        public static int frameCount { get { return Engine.frame; } }
     }
 
     public static class Input
@@ -252,23 +250,17 @@ namespace UnityEngine
         static Dictionary<string, object> values = new Dictionary<string, object>();
         static T Get<T>(string key, T fallback) { object v; return values.TryGetValue(key, out v) && v is T ? (T)v : fallback; }
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
     public static class Application
     {
         public static string dataPath { get { return Engine.DataPath.Replace('\\', '/'); } }
         public static string bundleIdentifier { get { return Engine.BundleId; } }
-        public static string identifier { get { return Engine.BundleId; } }
-        public static bool isEditor { get { return false; } }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
         public static void Quit() { Console.WriteLine("Application.Quit"); Engine.QuitRequested = true; }
     }
@@ -276,7 +268,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 
@@ -294,7 +285,6 @@ namespace UnityEngine
             string file = Path.Combine(Engine.DataPath, "Resources", path + ".txt");
             return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } : null;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     public static class SleepTimeout
@@ -306,33 +296,27 @@ namespace UnityEngine
     public static class Screen
     {
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static int width { get { return 720; } }
-        public static int height { get { return 1280; } }
     }
 
     public class WWWForm
     {
         internal List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
     /// <summary>
     /// https://HOST/PATH is answered at once from Engine.ServerPath/HOST/PATH, the ad/analytics
     /// server's plain stand-in; a missing file is a 404 error.
     /// </summary>
-    public class WWW : IDisposable
+    public class WWW
     {
-        public string url { get; private set; }
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
         public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
 
         public WWW(string url) : this(url, null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             string line = (form == null ? "GET " : "POST ") + url;
             if (form != null) foreach (KeyValuePair<string, string> f in form.fields) line += " " + f.Key + "=" + f.Value;
             Console.WriteLine(line);
@@ -354,7 +338,6 @@ namespace UnityEngine
             }
         }
         static int BigEndian(byte[] b, int i) { return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3]; }
-        public void Dispose() { }
     }
 }
 

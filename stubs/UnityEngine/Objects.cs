@@ -28,31 +28,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)Cloner.Clone(original, null);
-            Transform t = copy is GameObject ? ((GameObject)(object)copy).transform : ((Component)(object)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
         public static void Destroy(Object obj) { Engine.QueueDestroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
             if (go != null) go.transform.root.gameObject.keep = true;
-        }
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.objects)
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                    if (c is T && (!(c is Behaviour) || ((Behaviour)c).enabled)) return (T)(object)c;
-            }
-            return null;
         }
     }
 
@@ -64,7 +45,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -77,7 +57,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
@@ -90,8 +69,6 @@ namespace UnityEngine
             active = value;
             Engine.Refresh(this);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public Component AddComponent(Type type)
         {
@@ -114,11 +91,6 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
         public T GetComponent<T>()
         {
             foreach (Component c in components) if (c is T) return (T)(object)c;
@@ -142,33 +114,12 @@ namespace UnityEngine
             foreach (Component c in t.gameObject.components) if (c is T) list.Add((T)(object)c);
             foreach (Transform child in t.children) Collect(child, includeInactive, list);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour) Engine.Call(c, methodName, value);
-        }
 
         /// <summary>First active object of that name, in creation order.</summary>
         public static GameObject Find(string name)
         {
             foreach (GameObject go in Engine.objects)
                 if (go.name == name && go.activeInHierarchy) return go;
-            return null;
-        }
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.objects)
-                if (go.tag == tag && go.activeInHierarchy) return go;
             return null;
         }
     }
@@ -182,13 +133,9 @@ namespace UnityEngine
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.tag == t; }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -199,30 +146,16 @@ namespace UnityEngine
             get { return isEnabled; }
             set { if (isEnabled == value) return; isEnabled = value; Engine.Refresh(this); }
         }
-        public bool isActiveAndEnabled { get { return isEnabled && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName, 0).Invoke(this, null));
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Engine.routines) if (c.routine == routine) c.done = true;
-        }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Engine.routines) if (c.owner == this) c.done = true;
         }
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + time)); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.owner == this && i.method == methodName); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -245,11 +178,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
     /// <summary>Instantiate: copies a hierarchy, its serialized fields, and points references into it at the copies.</summary>
     static class Cloner

@@ -5,7 +5,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
         internal Vector3 center { get { return transform.TransformPoint(offset); } }
         public abstract Bounds bounds { get; }
         /// <summary>Distance along the unit direction d to the first contact, or -1; a start inside hits at 0.</summary>
@@ -74,7 +73,6 @@ namespace UnityEngine
         public Vector2 point, normal;
         public float distance;
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
@@ -109,7 +107,5 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float gravityScale = 1f;
-        public bool isKinematic;
     }
 }

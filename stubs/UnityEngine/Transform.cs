@@ -1,11 +1,10 @@
 // Plain stand-in for Unity's Transform and RectTransform: a parent/child hierarchy with position,
 // scale and a rotation about z only. A RectTransform's pivot is its centre.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal List<Transform> children = new List<Transform>();
@@ -17,7 +16,6 @@ namespace UnityEngine
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
         public Transform Find(string n)
         {
             foreach (Transform c in children) if (c.name == n) return c;
@@ -39,19 +37,11 @@ namespace UnityEngine
             get { return Quaternion.Euler(0, 0, angle); }
             set { localAngle = value.eulerAngles.z - (parentTransform == null ? 0 : parentTransform.angle); }
         }
-        public Quaternion localRotation
-        {
-            get { return Quaternion.Euler(0, 0, localAngle); }
-            set { localAngle = value.eulerAngles.z; }
-        }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localAngle = value.z; } }
         public Vector3 up
         {
             get { return Rotate(Vector3.up, angle); }
             set { rotation = Quaternion.Euler(0, 0, Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg); }
         }
-        public Vector3 right { get { return Rotate(Vector3.right, angle); } }
 
         static Vector3 Rotate(Vector3 v, float degrees)
         {
@@ -65,10 +55,7 @@ namespace UnityEngine
             Vector3 d = Rotate(p - position, -angle), s = lossyScale;
             return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
         }
-        public Vector3 TransformDirection(Vector3 d) { return Rotate(d, angle); }
-        public void Translate(Vector3 d) { position += d; }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position, scale = lossyScale;
@@ -87,7 +74,6 @@ namespace UnityEngine
         }
 
         List<Transform> siblings { get { return parentTransform == null ? null : parentTransform.children; } }
-        public int GetSiblingIndex() { return siblings == null ? 0 : siblings.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
             if (siblings == null) return;
@@ -119,9 +105,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 pivot { get { return new Vector2(0.5f, 0.5f); } }
-        public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 
         /// <summary>Bottom left, top left, top right, bottom right, in world space.</summary>
         public void GetWorldCorners(Vector3[] corners)
