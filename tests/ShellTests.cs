@@ -3,7 +3,6 @@ using System.IO;
 using BubbleShooter;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UTNotifications;
 using Xunit;
 
 public class ShellTests
@@ -254,11 +253,10 @@ public class ShellTests
     [Fact]
     public void TheNotificationIsScheduledADayAhead()
     {
-        Harness.Boot();
-        ScheduledNotification notification = Manager.Instance.Scheduled[Manager.Instance.Scheduled.Count - 1];
-        Assert.InRange((notification.triggerAt - DateTime.Now).TotalHours, 23.99, 24.0);
-        Assert.Equal("Bubble Example", notification.title);
-        Assert.Equal(1, notification.id);
+        string output = Output(() => Harness.Boot());
+        string at = output.Substring(output.IndexOf("Notification 1 scheduled for ") + 29, 19);
+        Assert.InRange((DateTime.Parse(at) - DateTime.Now).TotalHours, 23.99, 24.0);
+        Assert.Contains(at + ": Bubble Example - ", output);
     }
 
     [Fact]
