@@ -146,9 +146,8 @@ public class ProjectSelector : MonoBehaviour {
 
     public static void SetUpProject()
     {
-        if (instance.ReadFile(instance.ProjectId).Equals("null"))
+        if (!LoadProjectData())
             return;
-        LoadProjectData();
         MoveConfig(instance.ProjectId.ToString());
         ChangePackageApplovin();
     }
@@ -327,14 +326,15 @@ public class ProjectSelector : MonoBehaviour {
         
     }
 
-    public static void LoadProjectData()
+    public static bool LoadProjectData()
     {
         string data = instance.ReadFile(instance.ProjectId);
         if (data.Equals("null"))
         {
-            return; 
+            return false; 
         }
         LoadDataInternal(data);
+        return true;
     }
 
     /// <summary>
