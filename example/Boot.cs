@@ -1,12 +1,10 @@
-using System.IO;
 using UnityEngine;
 
 /// <summary>The boot scene: the ProjectSelector object that loads the config and opens the Map.</summary>
 public static class Boot
 {
     /// <summary>
-    /// projectId, when given, is set up first as the editor command does (ProjectSelector.SetUpProject);
-    /// otherwise the inspector's game type is the one the saved config names.
+    /// projectId, when given, is set up first as the editor command does (ProjectSelector.SetUpProject).
     /// </summary>
     public static void Build(int projectId = 0)
     {
@@ -27,11 +25,6 @@ public static class Boot
             selector.SetInstance();
             selector.ProjectId = projectId;
             ProjectSelector.SetUpProject();
-        }
-        else
-        {
-            string[] config = File.ReadAllText(Path.Combine(Application.dataPath, "Resources", "config.txt")).Split('^');
-            selector.CurrentGameType = (ProjectSelector.GameType)(config.Length > 12 ? int.Parse(config[12]) : 1);
         }
     }
 

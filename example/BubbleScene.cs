@@ -32,7 +32,7 @@ public static class BubbleScene
         movement.TopEdge = Art.Make("TopEdge", null).transform;
         movement.TopEdge.position = new Vector3(0, 5.5f, 0);
         // The intro scroll starts 3 radii below LowestEdge; from this far down it outlasts the start
-        // pop's 0.6 s slide-in that begins at 1 s, so the pop is fully in when the scroll hides it.
+        // pop's 0.4 s slide-in that begins at 1 s, so the pop is fully in when the scroll hides it.
         movement.LowestEdge = Art.Make("LowestEdge", null).transform;
         movement.LowestEdge.position = new Vector3(0, -7f, 0);
         GameGrid gameGrid = grid.GetComponent<GameGrid>();

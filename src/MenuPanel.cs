@@ -98,7 +98,8 @@ public class MenuPanel : MonoBehaviour
 
     /// <summary>
     /// Entering goes from x -5 to an overshoot of 0.1, then to 0. Leaving goes from 0 to -0.1, then
-    /// to 5. Both legs use speedA, so entering takes 0.3 s + 0.3 s and leaving takes 0.1 s + 0.1 s.
+    /// to 5. The first leg takes speedA and the second speedB, so entering takes 0.3 s + 0.1 s and
+    /// leaving takes 0.1 s + 0.3 s.
     /// </summary>
     IEnumerator MoveInOut()
     {
@@ -130,7 +131,7 @@ public class MenuPanel : MonoBehaviour
         normalize = 0;
         while (normalize < 1f)
         {
-            normalize = (Time.time - startTime) / speedA;
+            normalize = (Time.time - startTime) / speedB;
             normalize = normalize > 1f ? 1f : normalize;
             transform.position = Vector3.Lerp(midPosition, endPosition, normalize);
             yield return null;

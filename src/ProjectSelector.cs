@@ -80,12 +80,11 @@ public class ProjectSelector : MonoBehaviour {
      
         
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        // Runs before the config is loaded, so it sees the CurrentGameType set in the inspector,
-        // not the loaded one.
-        AddOverideEventsByGameType();
         // Resources.Load returns null if config is missing, and asset.text then throws.
         TextAsset asset = Resources.Load("config") as TextAsset;
         LoadDataInternal(asset.text);
+        // Runs after the config is loaded, so it sees the loaded CurrentGameType.
+        AddOverideEventsByGameType();
 
         Debug.Log("initlogicvar " + ProductName);
 
@@ -154,7 +153,8 @@ public class ProjectSelector : MonoBehaviour {
    
     /// <summary>
     /// Replaces the first package="..." value in Plugins/Android/AndroidManifest.xml. first keeps
-    /// the text through the opening quote; second starts at the closing quote.
+    /// the text through the opening quote; second starts at the closing quote. A manifest without
+    /// one is left as it is.
     /// </summary>
     private static void ChangePackageApplovin()
     {
@@ -166,7 +166,7 @@ public class ProjectSelector : MonoBehaviour {
         int packageStart = 0, packageStartLenght = 0;
         string first = string.Empty, second = string.Empty;
 
-        for (int i = 9; i < old.Length; i++)
+        for (int i = 9; i <= old.Length - 9; i++)
         {
             if (old.Substring(i, 9).Equals("package=\""))
             {
@@ -177,7 +177,8 @@ public class ProjectSelector : MonoBehaviour {
                 break;
             }
         }
-       
+        if (first.Length == 0)
+            return;
         string newvar = first + instance.PackageIdAndroid + second;
         File.WriteAllText(path, newvar);
     }
@@ -214,8 +215,7 @@ public class ProjectSelector : MonoBehaviour {
 
     }
     /// <summary>
-    /// Removes the target's top-level files, then the folder itself. Directory.Delete without
-    /// recursion throws if the target still has subfolders.
+    /// Removes the target's top-level files, then the folder itself with its subfolders.
     /// </summary>
     static void CopyAll(DirectoryInfo source, DirectoryInfo target)
     {
@@ -228,7 +228,7 @@ public class ProjectSelector : MonoBehaviour {
             {
                 File.Delete(file);
             }
-            Directory.Delete(target.FullName);
+            Directory.Delete(target.FullName, true);
         }
         Directory.CreateDirectory(target.FullName);
         foreach (FileInfo fi in source.GetFiles())
@@ -386,9 +386,9 @@ public class ProjectSelector : MonoBehaviour {
             {
                 StreamReader sr = File.OpenText(GetPath() + GetFile(wantedLevel));
                 string json = sr.ReadLine();
+                sr.Close();
                 if (json != null)
                 {
-                    sr.Close();
                     return json;
                 }
             }
@@ -506,9 +506,9 @@ public class ProjectSelector : MonoBehaviour {
                 {
                     StreamReader sr = File.OpenText(GetPath() + instance.GetFile(i));
                     string json = sr.ReadLine();
+                    sr.Close();
                     if (json != null)
                     {
-                        sr.Close();
                         string[] data = json.Split('^');
                         if (data[5] == instance.PackageFind)
                         {

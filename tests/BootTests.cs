@@ -25,6 +25,7 @@ public class BootTests
         Assert.Equal("items", selector.ItemsId);
         Assert.Equal("3", selector.PathId);
         Assert.Equal(40, selector.MaxLevels);
+        Assert.IsType<BlockBlast.BloackBlastOverRideEvents>(OverRideEvents.instance);
     }
 
     [Fact]

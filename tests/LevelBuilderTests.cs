@@ -67,7 +67,7 @@ public class LevelBuilderTests
             Assert.True(Pair(generater.CollectColor, goals.CollectColorTypesInput.text, goals.CollectColorTypesCount.text));
             Assert.Contains(goals.DestroyBoxInput.text, new[] { "0", "20", "25", "30" });
             Assert.Contains(LevelBuilderHandler.instance.ColorsInputField.text, new[] { "4", "5" });
-            Assert.Equal("100", LevelBuilderHandler.instance.MovesInputField.text);
+            Assert.Equal(goals.BringDownTypesInput.text != "0" ? "6" : "7", LevelBuilderHandler.instance.MovesInputField.text);
             keys |= goals.BringDownTypesInput.text != "0";
         }
         Assert.True(keys);

@@ -41,7 +41,7 @@ namespace BrickBreaker {
                     GameObject brick = Instantiate(BrickPrefab);
                     // Centres run from the left edge plus half a brick, and rows start half a
                     // brick below TopEdge, giving 11 x 15 = 165 bricks.
-                    brick.transform.position = new Vector3(i * BrickSize.x - WorldWidth / 2f + BrickSize.x / 2f,
+                    brick.transform.position = new Vector3(left.transform.position.x + i * BrickSize.x + BrickSize.x / 2f,
                         topYPos - j * BrickSize.y - BrickSize.y / 2f, 0f);
                     brick.SetActive(true);
                 }

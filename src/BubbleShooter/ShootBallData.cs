@@ -35,17 +35,18 @@ namespace BubbleShooter
         {
             var pathPoints = new List<Vector3>();
             var secondsPerDot = 0.4f;
-            var nextTimeTillDot = secondsPerDot;
+            // The distance run since the last dot, carried from one segment into the next.
+            var nextTimeTillDot = 0f;
             for (var i = 0; i < HitPoints.Count - 1; i++)
             {
                 var distance = Vector3.Distance(HitPoints[i], HitPoints[i + 1]);
-                var x = nextTimeTillDot;
+                var x = 0f;
                 var dotsDone = 0;
                 while (x < distance)
                 {
                     var pointInBetween = HitPoints[i] + (HitPoints[i + 1] - HitPoints[i]) * (x / distance);
                     var next = pointInBetween + (HitPoints[i + 1] - HitPoints[i]) * (secondsPerDot - nextTimeTillDot) / distance;
-                    if (distance - x >= secondsPerDot)
+                    if (distance - x >= secondsPerDot - nextTimeTillDot)
                     {
                         x += secondsPerDot - nextTimeTillDot;
                         nextTimeTillDot = 0;
@@ -64,7 +65,7 @@ namespace BubbleShooter
                     }
                     else
                     {
-                        nextTimeTillDot = secondsPerDot - (distance - x);
+                        nextTimeTillDot += distance - x;
                         break;
                     }
                 }

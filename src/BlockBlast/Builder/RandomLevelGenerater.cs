@@ -79,7 +79,7 @@ namespace BlockBlast.Builder
 
             // Integer Range excludes its maximum, so the colour count is 4 or 5.
             LevelBuilderHandler.instance.ColorsInputField.text = UnityEngine.Random.Range(4, 6).ToString();
-            LevelBuilderHandler.instance.MovesInputField.text = "100";
+            LevelBuilderHandler.instance.MovesInputField.text = movesCount.ToString();
         }
 
         bool HaveClouds()
