@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -56,8 +55,7 @@ public static class MapScene
         drag.ComingSoon = Rect("ComingSoon", positioner.MapsParent, 0, 0);
 
         PanelController panels = Art.UI("Panels", null, 0, 0).AddComponent<PanelController>();
-        IAPPanel shop = Art.UI("Shop", panels.transform, -5f, 0, typeof(IAPPanel)).GetComponent<IAPPanel>();
-        shop.MenuType = MenuPanel.PanelType.IAPShop;
+        IAPPanel shop = Art.Panel<IAPPanel>("Shop", MenuPanel.PanelType.IAPShop, panels, true);
         panels.ExitGame = Art.Panel<ExitGamePanel>("ExitGame", MenuPanel.PanelType.ExitGame, panels, false);
         panels.Panels = new MenuPanel[] { shop, panels.ExitGame };
         Art.Make("Common", null, typeof(Common)).GetComponent<Common>().CurrencyText = Art.UI("CurrencyText", positioner.CurrencyRect, -0.5f, -0.3f, typeof(Text)).GetComponent<Text>();
