@@ -279,15 +279,16 @@ public class ShellTests
         ProjectSelector.SetUpProject();
         string data = Path.Combine(Engine.DataPath, "ProjectsData", "3.txt");
         Assert.Equal(File.ReadAllText(data), Resource("config"));
-        Assert.Contains("package=\"com.example.third\"", File.ReadAllText(Path.Combine(Engine.DataPath, "Plugins", "Android", "AndroidManifest.xml")));
+        string manifestPath = Path.Combine(Engine.DataPath, "Plugins", "Android", "AndroidManifest.xml");
+        string manifest = File.ReadAllText(manifestPath);
+        Assert.Contains("package=\"com.example.third\"", manifest);
 
         // A project without a file changes nothing.
-        string manifest = File.ReadAllText(Path.Combine(Engine.DataPath, "Plugins", "Android", "AndroidManifest.xml"));
         project.ProjectId = 9;
         project.PackageIdAndroid = "";
         ProjectSelector.SetUpProject();
         Assert.Equal(File.ReadAllText(data), Resource("config"));
-        Assert.Equal(manifest, File.ReadAllText(Path.Combine(Engine.DataPath, "Plugins", "Android", "AndroidManifest.xml")));
+        Assert.Equal(manifest, File.ReadAllText(manifestPath));
     }
 
     [Fact]
