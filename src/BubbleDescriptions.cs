@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Builds a randomized store description for the current game type from fixed text blocks. Every
 /// block except the short lines uses {0} for the game name.
 /// </summary>
-public class BubbleDescriptions : object
+public class BubbleDescriptions
 {
 	/// <summary>
 	/// Returns an empty string when the current game type is neither BubbleShooter nor BlockBlast.
@@ -138,31 +138,30 @@ public class BubbleDescriptions : object
 		list.Add (toy_blast_shorts [UnityEngine.Random.Range (0, toy_blast_shorts.Length)]);
 		list.Add (toy_blast_start [UnityEngine.Random.Range (0, toy_blast_start.Length)]);
 
-		List<string[]> list2 = new List<string[]> ();
+		List<string[]> sections = new List<string[]> ();
 
-		list2.Add (toy_blast_levels);
-		list2.Add (toy_blast_features);
-		list2.Add (toy_blast_how_to_play);
-		list2.Add (toy_blast_boosters);
+		sections.Add (toy_blast_levels);
+		sections.Add (toy_blast_features);
+		sections.Add (toy_blast_how_to_play);
+		sections.Add (toy_blast_boosters);
 
 		// Twenty random pair swaps shuffle the order of the four section arrays. The two indexes
 		// can be equal, in which case that round changes nothing.
 		for (int i = 0; i < 20; i++) {
-			int index = UnityEngine.Random.Range (0, list2.Count);
-			int index2 = UnityEngine.Random.Range (0, list2.Count);
+			int index = UnityEngine.Random.Range (0, sections.Count);
+			int index2 = UnityEngine.Random.Range (0, sections.Count);
 
-			string[] value = list2 [index];
-			string[] value2 = list2 [index2];
+			string[] value = sections [index];
 
-			list2 [index] = value2;
-			list2 [index2] = value;
+			sections [index] = sections [index2];
+			sections [index2] = value;
 		}
 
 		// Exactly one entry is taken from each section, so every section appears once whatever
 		// order the shuffle produced.
-		for (int j = 0; j < list2.Count; j++) {
-			int index3 = UnityEngine.Random.Range (0, list2 [j].Length);
-			list.Add (list2 [j] [index3]);
+		for (int j = 0; j < sections.Count; j++) {
+			int entry = UnityEngine.Random.Range (0, sections [j].Length);
+			list.Add (sections [j] [entry]);
 		}
 		string text = string.Empty;
 		for (int l = 0; l < list.Count; l++) {
@@ -184,28 +183,27 @@ public class BubbleDescriptions : object
 		list.Add (bubbles_shorts [UnityEngine.Random.Range (0, bubbles_shorts.Length)]);
 		list.Add (bubbles_first [UnityEngine.Random.Range (0, bubbles_first.Length)]);
 
-		List<string[]> list2 = new List<string[]> ();
+		List<string[]> sections = new List<string[]> ();
 
-		list2.Add (bubbles_levels);
-		list2.Add (bubbles_features);
-		list2.Add (bubbles_howtoplay);
-		list2.Add (bubbles_boosts);
+		sections.Add (bubbles_levels);
+		sections.Add (bubbles_features);
+		sections.Add (bubbles_howtoplay);
+		sections.Add (bubbles_boosts);
 
 		// Shuffles the section order as above; swapping an index with itself changes nothing.
 		for (int i = 0; i < 20; i++) {
-			int index = UnityEngine.Random.Range (0, list2.Count);
-			int index2 = UnityEngine.Random.Range (0, list2.Count);
+			int index = UnityEngine.Random.Range (0, sections.Count);
+			int index2 = UnityEngine.Random.Range (0, sections.Count);
 
-			string[] value = list2 [index];
-			string[] value2 = list2 [index2];
+			string[] value = sections [index];
 
-			list2 [index] = value2;
-			list2 [index2] = value;
+			sections [index] = sections [index2];
+			sections [index2] = value;
 		}
 
-		for (int j = 0; j < list2.Count; j++) {
-			int index3 = UnityEngine.Random.Range (0, list2 [j].Length);
-			list.Add (list2 [j] [index3]);
+		for (int j = 0; j < sections.Count; j++) {
+			int entry = UnityEngine.Random.Range (0, sections [j].Length);
+			list.Add (sections [j] [entry]);
 		}
 		string text = string.Empty;
 		for (int l = 0; l < list.Count; l++) {

@@ -3,7 +3,7 @@ using SimpleJSON;
 using BubbleShooter;
 
 [System.Serializable]
-public class CPdata : object
+public class CPdata
 {
 	public CPdata (){}
 

@@ -77,7 +77,7 @@ public class CrossPromotion : MonoBehaviour {
 					rawRow = rawRow.Replace ("[", string.Empty);
 					rawRow = rawRow.Replace ("]", string.Empty);
 					string[] row = rawRow.Split (',');
-					installedPackages.Add (row [2].ToString ().Replace ("\"", string.Empty));
+					installedPackages.Add (row [2].Replace ("\"", string.Empty));
 				}
 			} catch {
 			}
@@ -126,51 +126,51 @@ public class CrossPromotion : MonoBehaviour {
 	/// none is rewardable. Example: priorities 3, 5, 5 give each 5 an even chance.
 	/// </summary>
 	public CPdata GetInstallReward() {
-		CPdata cPdata = null;
+		CPdata best = null;
 		for (int i = 0; i < CPdatas.Count; i++) {
 			if (CPdatas[i].CanUseForRewardInstall()) {
-				cPdata = ((cPdata != null) ? cPdata : CPdatas[i]);
-				cPdata = ((CPdatas[i].installpriority > cPdata.installpriority) ? CPdatas[i] : cPdata);
+				best = (best != null) ? best : CPdatas[i];
+				best = (CPdatas[i].installpriority > best.installpriority) ? CPdatas[i] : best;
 			}
 		}
-		if (cPdata == null) {
+		if (best == null) {
 			return null;
 		}
-		List<CPdata> list2 = new List<CPdata>();
+		List<CPdata> candidates = new List<CPdata>();
 		for (int j = 0; j < CPdatas.Count; j++) {
-			if (cPdata.installpriority == CPdatas[j].installpriority && CPdatas[j].CanUseForRewardInstall()) {
-				list2.Add(CPdatas[j]);
+			if (best.installpriority == CPdatas[j].installpriority && CPdatas[j].CanUseForRewardInstall()) {
+				candidates.Add(CPdatas[j]);
 			}
 		}
-		if (list2.Count == 0) {
+		if (candidates.Count == 0) {
 			return null;
 		}
-		return list2[Random.Range(0, list2.Count)];
+		return candidates[Random.Range(0, candidates.Count)];
 	}
 
 	/// <summary>
 	/// Same selection by cppriority, among apps eligible as an ad, which must also have an icon.
 	/// </summary>
 	public CPdata GetCP () {
-		CPdata cPdata = null;
+		CPdata best = null;
 		for (int i = 0; i < CPdatas.Count; i++) {
 			if (CPdatas[i].CanUseForCP()) {
-				cPdata = ((cPdata != null) ? cPdata : CPdatas[i]);
-				cPdata = ((CPdatas[i].cppriority > cPdata.cppriority) ? CPdatas[i] : cPdata);
+				best = (best != null) ? best : CPdatas[i];
+				best = (CPdatas[i].cppriority > best.cppriority) ? CPdatas[i] : best;
 			}
 		}
-		if (cPdata == null) {
+		if (best == null) {
 			return null;
 		}
-		List<CPdata> list2 = new List<CPdata>();
+		List<CPdata> candidates = new List<CPdata>();
 		for (int j = 0; j < CPdatas.Count; j++) {
-			if (cPdata.cppriority == CPdatas[j].cppriority && CPdatas[j].CanUseForCP()) {
-				list2.Add(CPdatas[j]);
+			if (best.cppriority == CPdatas[j].cppriority && CPdatas[j].CanUseForCP()) {
+				candidates.Add(CPdatas[j]);
 			}
 		}
-		if (list2.Count == 0) {
+		if (candidates.Count == 0) {
 			return null;
 		}
-		return list2[Random.Range(0, list2.Count)];
+		return candidates[Random.Range(0, candidates.Count)];
 	}
 }

@@ -35,8 +35,6 @@ public class CrossPromotionAd : MonoBehaviour {
 		var sprite = Sprite.Create (texture, rect, pivot);
 		img.sprite = sprite;
 		this.gameObject.SetActive (true);
-
-		this.gameObject.SetActive (true);
 	}
 
 	public void OnClick () {
