@@ -159,11 +159,10 @@ public class ProjectSelector : MonoBehaviour {
     private static void ChangePackageApplovin()
     {
         string fileName = "AndroidManifest.xml";
-        string assetsAndroid = string.Empty + Application.dataPath + "/Plugins/Android/";
+        string assetsAndroid = Application.dataPath + "/Plugins/Android/";
         string path = assetsAndroid + fileName;
 
         string old = File.ReadAllText(path);
-        int packageStart = 0, packageStartLenght = 0;
         string first = string.Empty, second = string.Empty;
 
         for (int i = 9; i <= old.Length - 9; i++)
@@ -179,8 +178,8 @@ public class ProjectSelector : MonoBehaviour {
         }
         if (first.Length == 0)
             return;
-        string newvar = first + instance.PackageIdAndroid + second;
-        File.WriteAllText(path, newvar);
+        string manifest = first + instance.PackageIdAndroid + second;
+        File.WriteAllText(path, manifest);
     }
 
     #endregion
@@ -196,11 +195,11 @@ public class ProjectSelector : MonoBehaviour {
         {
 
             string fileName = projectId + ".txt";
-            string assetsAndroid = string.Empty + Application.dataPath + "/ProjectsData/";
-            string fileName2 = "config.txt";
-            string assetsAndroid2 = string.Empty + Application.dataPath + "/Resources/";
-            string sourceFile = assetsAndroid + fileName;
-            string destFile = assetsAndroid2 + fileName2;
+            string projectsFolder = Application.dataPath + "/ProjectsData/";
+            string configFileName = "config.txt";
+            string resourcesFolder = Application.dataPath + "/Resources/";
+            string sourceFile = projectsFolder + fileName;
+            string destFile = resourcesFolder + configFileName;
             File.Copy(sourceFile, destFile, true);
         }
         catch (Exception ex)
@@ -286,11 +285,10 @@ public class ProjectSelector : MonoBehaviour {
         {
 
             string fileName = sourceFileName + ".png";
-            string assetsAndroid = string.Empty + Application.dataPath + sourceFolderName;
-            string fileName2 = destenationFileName + ".png";
-            string assetsAndroid2 = string.Empty  + Application.dataPath;
-            string sourceFile = assetsAndroid + fileName;
-            string destFile = assetsAndroid2 + fileName2;
+            string sourceFolder = Application.dataPath + sourceFolderName;
+            string destFileName = destenationFileName + ".png";
+            string sourceFile = sourceFolder + fileName;
+            string destFile = Application.dataPath + destFileName;
             File.Copy(sourceFile, destFile, true);
         }
         catch (Exception ex)
@@ -354,7 +352,7 @@ public class ProjectSelector : MonoBehaviour {
         instance.ChartboostSecret = split[7];
         instance.GoogleIAP = split[8];
         instance.IconId = split[9];
-        instance.VersionCode = int.Parse((split[10]));
+        instance.VersionCode = int.Parse(split[10]);
         instance.GameAcount = (Acc)(split.Length > 11 ? int.Parse(split[11]) : 0);
         instance.CurrentGameType = (GameType)(split.Length > 12 ? int.Parse(split[12]) : 1);
         instance.ItemsId = split.Length > 13 ? split[13] : instance.ItemsId;
@@ -377,14 +375,14 @@ public class ProjectSelector : MonoBehaviour {
     /// Returns the first line of ProjectsData/&lt;n&gt;.txt. A missing, empty or unreadable file
     /// gives the literal string "null", which LoadProjectData checks for.
     /// </summary>
-    public string ReadFile(int wantedLevel)
+    public string ReadFile(int projectId)
     {
         string fullJson = "null";
         try
         {
-            if (File.Exists(GetPath() + GetFile(wantedLevel)))
+            if (File.Exists(GetPath() + GetFile(projectId)))
             {
-                StreamReader sr = File.OpenText(GetPath() + GetFile(wantedLevel));
+                StreamReader sr = File.OpenText(GetPath() + GetFile(projectId));
                 string json = sr.ReadLine();
                 sr.Close();
                 if (json != null)
@@ -394,7 +392,7 @@ public class ProjectSelector : MonoBehaviour {
             }
             else
             {
-                Debug.Log("Could not Open the file: " + GetFile(wantedLevel) + " for reading.");
+                Debug.Log("Could not Open the file: " + GetFile(projectId) + " for reading.");
             }
             return fullJson;
         }
@@ -407,17 +405,17 @@ public class ProjectSelector : MonoBehaviour {
     /// <summary>
     /// Both branches write the same content; they differ only in the log message.
     /// </summary>
-    public void WritingToFile(int wantedLevel, string json)
+    public void WritingToFile(int projectId, string json)
     {
-        if (File.Exists(GetPath() + GetFile(wantedLevel)))
+        if (File.Exists(GetPath() + GetFile(projectId)))
         {
-            File.WriteAllText(GetPath() + GetFile(wantedLevel), json);
-            Debug.Log("override new file: " + GetFile(wantedLevel));
+            File.WriteAllText(GetPath() + GetFile(projectId), json);
+            Debug.Log("override new file: " + GetFile(projectId));
         }
         else
         {
-            Debug.Log("creating new file: " + GetFile(wantedLevel));
-            File.WriteAllText(GetPath() + GetFile(wantedLevel), json);
+            Debug.Log("creating new file: " + GetFile(projectId));
+            File.WriteAllText(GetPath() + GetFile(projectId), json);
             return;
         }
 
