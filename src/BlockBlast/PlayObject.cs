@@ -121,12 +121,12 @@ namespace BlockBlast
                 // Keys index MissionKey by colour minus 7: Bunny (7) is [0], Egg [1] and Flower
                 // [2]. A colour below Bunny logs an error and uses [0].
                 case PlayObjectType.MissionKey:
-                    if (((int)subType)-7 < 0)
+                    if (subType < PlayObjectColor.Bunny)
                     {
-                        Debug.LogError("s "+ subType +" i "+ ((int)subType)+" r "+ (((int)subType) - 7));
+                        Debug.LogError("s "+ subType +" i "+ (int)subType +" r "+ ((int)subType - (int)PlayObjectColor.Bunny));
                         return ReferanceHandler.instance.MissionKey[0];
                     }
-                    return ReferanceHandler.instance.MissionKey[((int)subType) - 7];
+                    return ReferanceHandler.instance.MissionKey[(int)subType - (int)PlayObjectColor.Bunny];
                 // Any unlisted type, including Non, shows the Box sprite.
                 default:
                     return ReferanceHandler.instance.Box;

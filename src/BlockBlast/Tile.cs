@@ -149,16 +149,14 @@ namespace BlockBlast {
             if(Board.GetTile(GetX(), GetY() - 1, false) != null) {
                 Neighbors.Add(Board.GetTile(GetX(), GetY() - 1, false));
             }
-            // The names are swapped on purpose: x holds the row and y the column, so GetTile(y, x
-            // + i) walks within the same column.
-            int x = GetY();
-            int y = GetX();
+            int row = GetY();
+            int column = GetX();
 
             // Scans up to 12 rows upward. The first existing tile becomes TileAbove and clears
             // IsCreationSpot, even across gaps of missing tiles. IsCreationSpot stays true only if
             // no existing tile is found.
             for(int i = 1; i < 13; i++) {
-                Tile tile = Board.GetTile(y, x + i, false);
+                Tile tile = Board.GetTile(column, row + i, false);
                 if(tile != null && tile.IsExist() && TileAbove == null) {
                     TileAbove = tile;
                     IsCreationSpot = false;
@@ -171,7 +169,7 @@ namespace BlockBlast {
             // Same scan downward: IsBottomSpot ends true only when no existing tile lies below
             // within 12 rows.
             for(int i = 1; i < 13; i++) {
-                Tile tile = Board.GetTile(y, x - i, false);
+                Tile tile = Board.GetTile(column, row - i, false);
                 if(tile != null && tile.IsExist()) {
                     IsBottomSpot = false;
                     break;

@@ -86,7 +86,7 @@ namespace BlockBlast.Builder
         {
             for (int i = 0; i < LevelBuilderHandler.instance.AllCells.Count; i++)
             {
-                if (LevelBuilderHandler.instance.AllCells[i].MainType == 12)
+                if (LevelBuilderHandler.instance.AllCells[i].MainType == (int)PlayObject.PlayObjectType.Spreading)
                     return true;
             }
             return false;
@@ -125,7 +125,7 @@ namespace BlockBlast.Builder
             LevelBuilderObjectives.instance.CollectColorTypesInput.text = collectCol.x.ToString();
             LevelBuilderObjectives.instance.CollectColorTypesCount.text = collectCol.y.ToString();
             LevelBuilderObjectives.instance.DestroyIceToggle.isOn = (destIce.x > 0);
-            LevelBuilderObjectives.instance.DestroyBoxInput.text =  destBox.y.ToString();;
+            LevelBuilderObjectives.instance.DestroyBoxInput.text =  destBox.y.ToString();
         }
 
         /// <summary>
@@ -144,10 +144,10 @@ namespace BlockBlast.Builder
                 cell.SetMainType(1);
             }
 
-            PlaceObject(7);
-            PlaceObject(8);
-            PlaceObject(10);
-            PlaceObject(11);
+            PlaceObject((int)PlayObject.PlayObjectType.UnmatchableDestroyFall);
+            PlaceObject((int)PlayObject.PlayObjectType.UnmatchableDestroyStay);
+            PlaceObject((int)PlayObject.PlayObjectType.FallBlock);
+            PlaceObject((int)PlayObject.PlayObjectType.StayBlock);
         }
 
         /// <summary>
@@ -234,7 +234,6 @@ namespace BlockBlast.Builder
         {
             List<IntInt> result = new List<IntInt>();
             var which = UnityEngine.Random.Range(0, 4);
-            IntInt newOrigin = new IntInt(0, 0);
             if (which == 0)
             {
                 var newOriginx = 8 - origin[0].x - size + 1;
