@@ -34,9 +34,9 @@ namespace BubbleShooter
         private List<Vector3> CreatePathPoints()
         {
             var pathPoints = new List<Vector3>();
-            var secondsPerDot = 0.4f;
-            // The distance run since the last dot, carried from one segment into the next.
-            var nextTimeTillDot = 0f;
+            var dotSpacing = 0.4f;
+            // Carried from one segment into the next.
+            var distanceSinceDot = 0f;
             for (var i = 0; i < HitPoints.Count - 1; i++)
             {
                 var distance = Vector3.Distance(HitPoints[i], HitPoints[i + 1]);
@@ -45,11 +45,11 @@ namespace BubbleShooter
                 while (x < distance)
                 {
                     var pointInBetween = HitPoints[i] + (HitPoints[i + 1] - HitPoints[i]) * (x / distance);
-                    var next = pointInBetween + (HitPoints[i + 1] - HitPoints[i]) * (secondsPerDot - nextTimeTillDot) / distance;
-                    if (distance - x >= secondsPerDot - nextTimeTillDot)
+                    var next = pointInBetween + (HitPoints[i + 1] - HitPoints[i]) * (dotSpacing - distanceSinceDot) / distance;
+                    if (distance - x >= dotSpacing - distanceSinceDot)
                     {
-                        x += secondsPerDot - nextTimeTillDot;
-                        nextTimeTillDot = 0;
+                        x += dotSpacing - distanceSinceDot;
+                        distanceSinceDot = 0;
                         pathPoints.Add(next);
                         dotsDone++;
                         if(!PlayerHandler.instance.IsSuperAim)
@@ -65,7 +65,7 @@ namespace BubbleShooter
                     }
                     else
                     {
-                        nextTimeTillDot += distance - x;
+                        distanceSinceDot += distance - x;
                         break;
                     }
                 }
