@@ -238,14 +238,14 @@ public class BlockBlastTests
         Assert.True(PanelController.instance.NoMoreMoves.IsIn);
         Assert.False(GameHandler.instance.IsPlaying);
         PlayerPrefs.SetInt("cur", 9);
-        BubbleShooter.NoMovesPanel.instnace.OnClickBuy();
+        BubbleShooter.NoMovesPanel.instance.OnClickBuy();
         Assert.Equal(10, GameHandler.instance.Moves);
         Assert.True(GameHandler.instance.IsPlaying);
         Engine.Wait(1f);
         GameHandler.instance.Moves = 0;
         PanelController.instance.NoMoreMoves.Show();
         Engine.Wait(1f);
-        BubbleShooter.NoMovesPanel.instnace.OnClickHide();
+        BubbleShooter.NoMovesPanel.instance.OnClickHide();
         Engine.Wait(1f);
         Assert.True(PanelController.instance.GameOver.IsIn);
         Assert.Equal("Level 1 failed", GameHandler.instance.ResultText.text);

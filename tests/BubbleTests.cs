@@ -241,7 +241,7 @@ public class BubbleTests
     {
         Play(Level("100", "1", "R........B"));
         ShootAt(Ball.BallType.Blue, 4, 0);
-        NoMovesPanel panel = NoMovesPanel.instnace;
+        NoMovesPanel panel = NoMovesPanel.instance;
         Assert.Same(panel, PanelController.instance.CurrentlyIn);
         Assert.False(GameEvents.instance.IsGameOver);
 

@@ -11,9 +11,9 @@ namespace BrickBreaker {
         void OnEnable() {
             Body = GetComponent<Rigidbody2D>();
             Vector3 scale = transform.localScale;
-            // Makes the ball's width equal to one brick's height; needs BricksHandler.instnace
+            // Makes the ball's width equal to one brick's height; needs BricksHandler.instance
             // already set.
-            scale.x *= BricksHandler.instnace.BrickSize.y / GetComponent<SpriteRenderer>().bounds.size.x;
+            scale.x *= BricksHandler.instance.BrickSize.y / GetComponent<SpriteRenderer>().bounds.size.x;
             scale.y = scale.x;
             transform.localScale = scale;
             Body.velocity = transform.up * Speed;
@@ -21,7 +21,7 @@ namespace BrickBreaker {
 
         void FixedUpdate() {
             // The ray is one brick height long, so the ball turns just before contact.
-            RaycastHit2D hitted = Physics2D.Raycast(transform.position, transform.up, BricksHandler.instnace.BrickSize.y, mask);
+            RaycastHit2D hitted = Physics2D.Raycast(transform.position, transform.up, BricksHandler.instance.BrickSize.y, mask);
             if(hitted.collider != null) {
                 Vector3 reflect = Vector3.Reflect(transform.up, hitted.normal);
                 transform.up = reflect;

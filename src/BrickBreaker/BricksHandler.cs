@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace BrickBreaker {
     public class BricksHandler : MonoBehaviour {
-        public static BricksHandler instnace;
+        public static BricksHandler instance;
         public const int XCount = 11;
         public const int YCount = 15;
         public GameObject BrickPrefab;
@@ -10,7 +10,7 @@ namespace BrickBreaker {
         public float WorldWidth;
 
         void Awake() {
-            instnace = this;
+            instance = this;
             Create();
         }
 

@@ -9,7 +9,7 @@ namespace BubbleShooter
     /// </summary>
     public class NoMovesPanel : MenuPanel
     {
-        public static NoMovesPanel instnace;
+        public static NoMovesPanel instance;
 
         public Text PriceText;
 
@@ -25,7 +25,7 @@ namespace BubbleShooter
         #region primery
         public void Awake()
         {
-            instnace = this;
+            instance = this;
             // Registers the instance first, then starts hidden.
             gameObject.SetActive(false);
         }
