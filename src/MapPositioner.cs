@@ -55,7 +55,7 @@ public class MapPositioner : MonoBehaviour
         // sprite can sit inside an atlas. GetPixel needs the texture to be readable.
         centerX = (int)PathColorRefarance.rect.center.x;
         centerY = (int)PathColorRefarance.rect.center.y;
-        CurrentPathColor = PathColorRefarance.texture. GetPixel(centerX, centerY);
+        CurrentPathColor = PathColorRefarance.texture.GetPixel(centerX, centerY);
     }
 
     /// <summary>
@@ -81,11 +81,11 @@ public class MapPositioner : MonoBehaviour
         // directly.
         if (level < 6)
             return;
-        // 11 levels per map piece. For example, level 25 gives hal 2 and index 3, so y = 2 *
+        // 11 levels per map piece. For example, level 25 gives piece 2 and index 3, so y = 2 *
         // mapSize.y + Pos4.y.
-        int hal = level / 11;
-        Vector3 pos = LocalButtonPositions[level - hal * 11];
-        float posy = hal * mapSize.y + pos.y ;
+        int piece = level / 11;
+        Vector3 pos = LocalButtonPositions[level - piece * 11];
+        float posy = piece * mapSize.y + pos.y ;
         MapsParent.localPosition = new Vector3(0, -posy, 0);
         // One jump can cross many map heights, but each pass moves a piece by at most 3 heights,
         // so this repeats until nothing wraps.
@@ -231,9 +231,9 @@ public class MapPositioner : MonoBehaviour
     /// </summary>
     public float GetLevelPosition(int level)
     {
-        int hal = level / 11;
-        Vector3 pos = LocalButtonPositions[level - hal * 11];
-        float posy = hal * mapSize.y + pos.y;
+        int piece = level / 11;
+        Vector3 pos = LocalButtonPositions[level - piece * 11];
+        float posy = piece * mapSize.y + pos.y;
         return -posy;
     }
 
@@ -243,10 +243,10 @@ public class MapPositioner : MonoBehaviour
     /// </summary>
     public Vector3 GetLevelButtonPosition(int level)
     {
-        int hal = level / 11;
-        Vector3 pos = LocalButtonPositions[level - hal * 11];
-        float posy = hal * mapSize.y;
-        pos.y += posy + FirstMapY; ;
+        int piece = level / 11;
+        Vector3 pos = LocalButtonPositions[level - piece * 11];
+        float posy = piece * mapSize.y;
+        pos.y += posy + FirstMapY;
         return pos;
     }
 

@@ -73,7 +73,6 @@ public class MenuPanel : MonoBehaviour
         if (IsMoving)
             return;
         gameObject.SetActive(true);
-        gameObject.SetActive(true);
 
         if (PanelController.instance.CurrentlyIn != null)
         {

@@ -112,7 +112,7 @@ namespace BlockBlast
                     Pool[prefab].Remove(lst[i]);
                 }
             }
-            var result = Instantiate(prefab) as GameObject;
+            var result = Instantiate(prefab);
             Pool[prefab].Add(result);
             return result;
         }

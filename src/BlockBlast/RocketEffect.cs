@@ -22,21 +22,13 @@ namespace BlockBlast
         {
             if (Vertical)
             {
-                var target = new Vector3(0, -Range, 0);
-                var source = Vector3.zero;
-                StartCoroutine(Animate(Missles[0], target, source));
-                target = new Vector3(0, Range, 0);
-                source = Vector3.zero;
-                StartCoroutine(Animate(Missles[1], target, source));
+                StartCoroutine(Animate(Missles[0], new Vector3(0, -Range, 0), Vector3.zero));
+                StartCoroutine(Animate(Missles[1], new Vector3(0, Range, 0), Vector3.zero));
             }
             else
             {
-                var target = new Vector3(-Range, 0, 0);
-                var source = Vector3.zero;
-                StartCoroutine(Animate(Missles[0], target, source));
-                target = new Vector3(Range, 0, 0);
-                source = Vector3.zero;
-                StartCoroutine(Animate(Missles[1], target, source));
+                StartCoroutine(Animate(Missles[0], new Vector3(-Range, 0, 0), Vector3.zero));
+                StartCoroutine(Animate(Missles[1], new Vector3(Range, 0, 0), Vector3.zero));
             }
         }
 

@@ -29,7 +29,7 @@ namespace BrickBreaker {
             float topYPos = top.transform.position.y;
             // Eleven columns across, each brick twice as wide as tall. A width of 11 gives 1 x 0.5
             // bricks.
-            BrickSize.x = WorldWidth / (float)XCount;
+            BrickSize.x = WorldWidth / XCount;
             BrickSize.y = BrickSize.x / 2f;
             // Scales BrickPrefab in place with *=, so running Create again compounds the scale.
             Vector3 scale = BrickPrefab.transform.localScale;

@@ -39,8 +39,8 @@ namespace BubbleShooter
             if (!string.IsNullOrEmpty(CurrentLevelData))
             {
                 CurrentJsonObject = JSONNode.Parse(CurrentLevelData).AsObject;
-                GameEvents.instance.MaxScore = int.Parse((string)CurrentJsonObject["s3"]);
-                GameEvents.instance.MaxMoves = int.Parse((string)CurrentJsonObject["mmax"]);
+                GameEvents.instance.MaxScore = int.Parse(CurrentJsonObject["s3"]);
+                GameEvents.instance.MaxMoves = int.Parse(CurrentJsonObject["mmax"]);
             }
             else
             {
@@ -516,7 +516,7 @@ namespace BubbleShooter
         /// </summary>
         private void AddToGroups(Ball ball, List<List<Ball>> groups)
         {
-            var foundGroup = (List<Ball>)null;
+            List<Ball> foundGroup = null;
             for (var i = 0; i < groups.Count; i++)
             {
                 for (var j = 0; j < groups[i].Count; j++)
@@ -597,7 +597,7 @@ namespace BubbleShooter
             {
                 // Groups are connected after merging, so testing the first ball stands for the
                 // whole group.
-                if (!(Pathfinding.FindBallPath(groups[i][0].GridCell.BallSearchNode)))
+                if (!Pathfinding.FindBallPath(groups[i][0].GridCell.BallSearchNode))
                 {
                     for (var j = 0; j < groups[i].Count; j++)
                     {
