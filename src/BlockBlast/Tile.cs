@@ -72,9 +72,9 @@ namespace BlockBlast {
             TileImage.enabled = IsExist();
             // Checkerboard colouring: TileColors[0] when X and Y have the same parity, such as
             // (0,0) or (1,1), and TileColors[1] for mixed parity, such as (1,0).
-            bool accordX = (tileData.X % 2) == 0 && (tileData.Y % 2) == 0;
-            bool accordY = (tileData.X % 2) == 1 && (tileData.Y % 2) == 1;
-            TileImage.color = (accordX || accordY) ? ReferanceHandler.instance.TileColors[0] : ReferanceHandler.instance.TileColors[1];
+            bool bothEven = (tileData.X % 2) == 0 && (tileData.Y % 2) == 0;
+            bool bothOdd = (tileData.X % 2) == 1 && (tileData.Y % 2) == 1;
+            TileImage.color = (bothEven || bothOdd) ? ReferanceHandler.instance.TileColors[0] : ReferanceHandler.instance.TileColors[1];
         }
 
         /// <summary>
@@ -84,9 +84,9 @@ namespace BlockBlast {
         public void SetGraphicsSS() {
             int x = (int)(transform.localPosition.x / 80f) + 4;
             int y = (int)(transform.localPosition.y / 80f) + 4;
-            bool accordX = (x % 2) == 0 && (y % 2) == 0;
-            bool accordY = (x % 2) == 1 && (y % 2) == 1;
-            TileImage.color = (accordX || accordY) ? ReferanceHandler.instance.TileColors[0] : ReferanceHandler.instance.TileColors[1];
+            bool bothEven = (x % 2) == 0 && (y % 2) == 0;
+            bool bothOdd = (x % 2) == 1 && (y % 2) == 1;
+            TileImage.color = (bothEven || bothOdd) ? ReferanceHandler.instance.TileColors[0] : ReferanceHandler.instance.TileColors[1];
         }
 
         private void SetBoarders() {
