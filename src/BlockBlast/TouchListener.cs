@@ -22,22 +22,22 @@ namespace BlockBlast {
         }
 
         void Update() {
-            Vector3 mousePositions = Input.mousePosition;
+            Vector3 mousePosition = Input.mousePosition;
             // ScreenToWorldPoint needs a depth from the camera; 10 is used here, then z is
             // flattened to 0.
-            mousePositions.z = 10f;
-            mousePositions = Camera.main.ScreenToWorldPoint(mousePositions);
-            mousePositions.z = 0f;
+            mousePosition.z = 10f;
+            mousePosition = Camera.main.ScreenToWorldPoint(mousePosition);
+            mousePosition.z = 0f;
             if(Input.GetMouseButtonDown(0)) {
-                OnMouseDown(mousePositions);
+                OnMouseDown(mousePosition);
             } else if(Input.GetMouseButton(0)) {
                 // While held, the position is only reported when it changes, so the same spot is
                 // not resent every frame.
-                if(lastMousePosition != mousePositions) {
-                    OnMouseMoved(mousePositions);
+                if(lastMousePosition != mousePosition) {
+                    OnMouseMoved(mousePosition);
                 }
             } else if(Input.GetMouseButtonUp(0)) {
-                OnMouseUp(mousePositions);
+                OnMouseUp(mousePosition);
             }
         }
 
